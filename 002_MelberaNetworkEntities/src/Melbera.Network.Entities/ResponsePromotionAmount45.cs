@@ -1,0 +1,8 @@
+namespace Welmetro.Entities
+{
+    public class ResponsePromotionAmount45
+    {
+        public bool Status { get; set; }
+        public string Message { get; set; }
+    }
+}

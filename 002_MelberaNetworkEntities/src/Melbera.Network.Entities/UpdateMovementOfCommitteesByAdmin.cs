@@ -1,0 +1,19 @@
+using System;
+using System.Text.Json.Serialization;
+
+namespace Welmetro.Entities
+{
+    public class UpdateMovementOfCommitteesByAdmin
+    {
+        public int MovementOfCommitteesId { get; set; }
+        public int UserId { get; set; }
+        public int? CommissionPeriodId { get; set; }
+        public string Status { get; set; }
+        public string Concept { get; set; }
+        public string FileName { get; set; }
+        public string Observation { get; set; }
+        public double Amount { get; set; }
+        public DateTime LastModifierTime { get; set; }
+        public int LastModifierUser { get; set; }
+    }
+}
