@@ -751,6 +751,47 @@ namespace Welmetro.Data
             {
             }
         }
+        public DetailForIndividualRecalculation GetDetailForIndividualRecalculation(int purchaseId)
+        {
+            DetailForIndividualRecalculation detail = new DetailForIndividualRecalculation();
+            try
+            {
+                using (SqlConnection db = new SqlConnection(AppSettings.DefaultConnection))
+                {
+                    var param = new DynamicParameters();
+                    param.Add("@PurchaseId", purchaseId);
+
+                    detail = db.Query<DetailForIndividualRecalculation>(
+                                          "[dbo].[usp_GetDetailForIndividualRecalculation]",
+                                          param: param,
+                                          commandTimeout: 0,
+                                          commandType: System.Data.CommandType.StoredProcedure,
+                                          buffered: true
+                                     ).FirstOrDefault();
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+            return detail;
+        }
+
+        public void ValidatePurchaseFromViewAdministrator(int purchaseId)
+        {
+            try
+            {
+                using (SqlConnection db = new SqlConnection(AppSettings.DefaultConnection))
+                {
+                    var param = new DynamicParameters();
+                    param.Add("@PurchaseId", purchaseId);
+
+                    db.Execute("[dbo].[usp_ValidatePurchaseFromViewAdministrator]", param, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure);
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+        }
         #endregion
         #region Pending Purchase
         public int CountPurchasesPendingForUser(int userId)

@@ -1,0 +1,8 @@
+namespace GalletixApi.Entities
+{
+    public class PatronDropDown
+    {
+        public int PatronId { get; set; }
+        public string NamePatron { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Melbera.Entities.Request
+{
+    public class RequestNetworkPeriodId
+    {
+        public int NetworkPeriodId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities
+{
+    public class AuthenticationToken
+    {
+        public string Token { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Welmetro.Entities
+{
+    public class AvailableBalanceForAdmin
+    {
+        public int StoreId { get; set; }
+        public string StoreName { get; set; }
+        public double Amount { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Welmetro.Entities
+{
+    public class CommissionPeriodForAdmin
+    {
+        public int commissionPeriodId { get; set; }
+        public string periodName { get; set; }
+        public DateTime startDate { get; set; }
+        public DateTime endDate { get; set; }
+        public string status { get; set; }
+    }
+}

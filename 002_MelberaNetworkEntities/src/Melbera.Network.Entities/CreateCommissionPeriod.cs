@@ -1,0 +1,15 @@
+using System;
+
+namespace Welmetro.Entities
+{
+    public class CreateCommissionPeriod
+    {
+        public string PeriodName { get; set; }
+        public int NetworkPeriodId { get; set; }
+        public DateTime StartDate { get; set; }
+        public DateTime EndDate { get; set; }
+        public string Status { get; set; }
+        public DateTime CreationTime { get; set; }
+        public int CreationUser { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+namespace Welmetro.Entities
+{
+    public class DataForUpdatePatronBonus
+    {
+        public int CommissionPeriodId { get; set; }
+        public int UserId { get; set; }
+        public double PatronBonus { get; set; }
+        public double Level1 { get; set; }
+        public double Level2 { get; set; }
+        public double Level3 { get; set; }
+        public double Level4 { get; set; }
+        public double Level5 { get; set; }
+        public double Level6 { get; set; }
+        public double Level7 { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welmetro.Entities
+{
+    public class District
+    {
+        public int DistrictId { get; set; }
+        public string DistrictName { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welmetro.Entities
+{
+    public class ListFileType
+    {
+        public int fileTypeId { get; set; }
+        public string nameFileType { get; set; }
+    }
+}

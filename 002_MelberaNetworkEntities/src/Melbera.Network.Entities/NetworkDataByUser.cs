@@ -1,0 +1,8 @@
+namespace Welmetro.Entities
+{
+    public class NetworkDataByUser
+    {
+        public UserNetwork userNetwork { get; set; }
+        public NetworkFeedByUser networkFeed { get; set; }
+    }
+}

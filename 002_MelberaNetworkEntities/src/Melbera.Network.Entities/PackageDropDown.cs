@@ -1,0 +1,8 @@
+namespace Welmetro.Entities
+{
+    public class PackageDropDown
+    {
+        public int PackageId { get; set; }
+        public string NamePackage { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestAvailableBalanceForAdmin
+    {
+        public int number { get; set; }
+        public int size { get; set; }
+        public int storeId { get; set; }
+    }
+}

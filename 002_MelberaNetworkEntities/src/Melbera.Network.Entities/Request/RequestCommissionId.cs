@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestCommissionId
+    {
+        public int CommissionId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestDeletePurchase
+    {
+        public int purchaseId { get; set; }
+    }
+}

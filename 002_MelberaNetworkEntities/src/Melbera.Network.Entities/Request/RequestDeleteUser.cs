@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestDeleteUser
+    {
+        public int userId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestGetRulesForTypePurchase
+    {
+        public int TypePurchaseWholesaleId { get; set; }
+    }
+}

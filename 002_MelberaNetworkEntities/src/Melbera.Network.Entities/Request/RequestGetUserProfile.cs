@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestGetUserProfile
+    {
+        public int UserId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestIndex
+    {
+        public int UserId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestMovementOfCommitteesId
+    {
+        public int movementOfCommitteesId { get; set; }
+    }
+}

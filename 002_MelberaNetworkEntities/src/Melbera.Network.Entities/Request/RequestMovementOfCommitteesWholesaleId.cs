@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestMovementOfCommitteesWholesaleId
+    {
+        public int movementOfCommitteesWholesaleId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestPurchaseId
+    {
+        public int purchaseId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestRecalculation
+    {
+        public int NetworkPeriodId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestStatusPurchase
+    {
+        public string statusPurchase { get; set; }
+    }
+}

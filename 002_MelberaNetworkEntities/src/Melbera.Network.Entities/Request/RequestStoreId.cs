@@ -1,0 +1,7 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestStoreId
+    {
+        public int storeId { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Welmetro.Entities.Request
+{
+    public class RequestUserNetwork
+    {
+        public int UserId { get; set; }
+        public int NetworkPeriodId { get; set; }
+    }
+}

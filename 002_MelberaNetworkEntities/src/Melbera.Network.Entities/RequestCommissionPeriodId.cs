@@ -1,0 +1,7 @@
+namespace Welmetro.Entities
+{
+    public class RequestCommissionPeriodId
+    {
+        public int CommissionPeriodId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.Entities
+{
+    public class RequestLocation
+    {
+        public int LocationId { get; set; }
+    }
+}

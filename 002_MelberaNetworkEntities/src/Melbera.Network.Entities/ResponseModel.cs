@@ -1,0 +1,7 @@
+namespace Welmetro.Entities
+{
+    public class ResponseModel<T>
+    {
+        public T data { get; set; }
+    }
+}

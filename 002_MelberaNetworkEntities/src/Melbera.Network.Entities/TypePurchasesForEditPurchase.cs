@@ -1,0 +1,8 @@
+namespace Welmetro.Entities
+{
+    public class TypePurchasesForEditPurchase
+    {
+        public int TypePurchaseId { get; set; }
+        public string NameTypePurchase { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Welmetro.CrossCutting.ExceptionHandling
+{
+    public enum LogTypesEnum : short
+    {
+        Information = 1
+    }
+}

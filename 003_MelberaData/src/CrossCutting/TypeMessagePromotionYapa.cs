@@ -1,0 +1,9 @@
+namespace Welmetro.CrossCutting.Enumerators
+{
+    public enum TypeMessagePromotionYapa
+    {
+        PromotionRules,
+        PromotionNotActive,
+        YapaLimit
+    }
+}

@@ -1,0 +1,9 @@
+using Welmetro.Entities;
+
+namespace Welmetro.Data.Interfaces
+{
+    public interface IDetailQualifiedLineDAL
+    {
+        List<DetailQualifiedLineRecalculating> GetDetailQualifiedLineRecalculating();
+    }
+}

@@ -1,0 +1,9 @@
+using Welmetro.Entities;
+
+namespace Welmetro.Data.Interfaces
+{
+    public interface INetworkFeedDAL
+    {
+        NetworkFeedByUser GetNetworkFeedByUser(int userId, int networkPeriodId);
+    }
+}
