@@ -222,3 +222,8 @@ CREATE TABLE ProductIndex (ProductIndexId INT AUTO_INCREMENT PRIMARY KEY, Produc
 -- Técnicas
 CREATE TABLE AuthenticationToken (AuthenticationTokenId INT AUTO_INCREMENT PRIMARY KEY, Token VARCHAR(200));
 CREATE TABLE ApplicationLog (ApplicationLogId INT AUTO_INCREMENT PRIMARY KEY, TypeLog SMALLINT, Message TEXT, CreationTime DATETIME);
+
+-- Una comisión por socio y periodo, un detalle por comisión (los bonos suman sobre ellas)
+CREATE UNIQUE INDEX UX_UserCommission ON UserCommission (UserId, CommissionPeriodId);
+CREATE UNIQUE INDEX UX_DetailPatronBonus ON DetailPatronBonus (CommissionId);
+CREATE UNIQUE INDEX UX_DetailRetirementBonus ON DetailRetirementBonus (CommissionId);

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Welmetro.Entities;
 using Welmetro.Entities.Request;
-using Welmetro.Entities.Responses;
 using Dapper;
 using System.Data.SqlClient;
 using Welmetro.CrossCutting;

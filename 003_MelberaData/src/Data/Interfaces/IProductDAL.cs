@@ -1,6 +1,5 @@
 using Welmetro.Entities;
 using Welmetro.Entities.Request;
-using Welmetro.Entities.Responses;
 
 namespace Welmetro.Data.Interfaces
 {

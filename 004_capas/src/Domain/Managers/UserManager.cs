@@ -1,7 +1,6 @@
 using Welmetro.Data.Interfaces;
 using Welmetro.Entities;
 using Welmetro.Entities.Request;
-using Welmetro.Entities.Reports;
 using GalletixApi.Entities;
 using Newtonsoft.Json;
 using System.Collections.Generic;
