@@ -38,7 +38,7 @@ namespace Melbera.Tests
         [Fact]
         public async Task SignUpJoinsOpenPeriodsUnderSponsorAndProfileIsEditable()
         {
-            var period = await Period(_api, "ut_signup");
+            var period = await Period(_api, "ut_signup", "Pending");
             _api.Sql("INSERT INTO CommissionPeriod (PeriodName, StartDate, EndDate, Status) VALUES " +
                      "('ut_closed', NOW() - INTERVAL 60 DAY, NOW() - INTERVAL 30 DAY, 'Inactive'), ('ut_future', NOW() + INTERVAL 400 DAY, NOW() + INTERVAL 430 DAY, 'Inactive')");
             var sponsor = await Id(_api, "ut_sponsor");
@@ -95,6 +95,7 @@ namespace Melbera.Tests
         [Fact]
         public async Task AdminListsFiltersAndEditsUsers()
         {
+            await Period(_api, "ut_admin", "Pending");
             var sponsor = await Id(_api, "ut_adm_sponsor");
             var id = await Id(_api, "ut_adm_user", sponsor);
             _api.Sql($"UPDATE Users SET CreationTime = '2024-03-15 10:20:00', PackageId = 2, StoreId = 2 WHERE UserId = {id}");
@@ -142,6 +143,7 @@ namespace Melbera.Tests
         [Fact]
         public async Task UserReportWritesARowPerUser()
         {
+            await Period(_api, "ut_report", "Pending");
             var sponsor = await Id(_api, "ut_rep_sponsor");
             var id = await Id(_api, "ut_report", sponsor);
 

@@ -79,9 +79,7 @@ namespace Welmetro.Entities
             }
         }
 
-        [JsonIgnore]
         public DateTime CreationDateTime { get; set; }
-        [JsonIgnore]
         public DateTime PaymentDateTime { get; set; }
 
         public PurchasesForAdmin()

@@ -7,6 +7,7 @@ namespace Welmetro.Data.Interfaces
     {
         List<CommissionPeriodDropDown> GetComissionPeriodForComission();
         List<CommissionPeriodDropDown> ListAllCommissionPeriod();
+        List<int> GetCommissionPeriodForUser();
         List<CommissionPeriodForActive> GetCommissionPeriodForActive();
         void ActivePeriods(int commissionPeriodIdActive, int commissionPeriodIdInactive, int networkPeriodActive, int networkPeriodInactive);
         int GetCountCommissionPeriodForAdmin(string periodName);

@@ -22,13 +22,15 @@ namespace Welmetro.Domain
         private readonly IUserNetworkDAL _userNetworkDAL;
         private readonly IUserCommissionDAL _userCommissionDAL;
         private readonly IPurchaseDAL _purchaseDAL;
+        private readonly IComissionPeriodDAL _comissionPeriodDAL;
 
         public UserManager(
             IUserDAL userDAL,
             INetworkPeriodDAL networkPeriodDAL,
             IUserNetworkDAL userNetworkDAL,
             IUserCommissionDAL userCommissionDAL,
-            IPurchaseDAL purchaseDAL
+            IPurchaseDAL purchaseDAL,
+            IComissionPeriodDAL comissionPeriodDAL
         )
         {
             _userDAL = userDAL;
@@ -36,6 +38,7 @@ namespace Welmetro.Domain
             _userNetworkDAL = userNetworkDAL;
             _userCommissionDAL = userCommissionDAL;
             _purchaseDAL = purchaseDAL;
+            _comissionPeriodDAL = comissionPeriodDAL;
         }
 
         public ResponseSaveUser RegisterUser(RequestUser requestUser)
@@ -57,7 +60,7 @@ namespace Welmetro.Domain
                 if (userId != 0)
                 {
                     List<int> networkPeriodIds = _networkPeriodDAL.GetNetworkPeriodForUser();
-                    List<int> commissionPeriodIds = _networkPeriodDAL.GetNetworkPeriodForUser();
+                    List<int> commissionPeriodIds = _comissionPeriodDAL.GetCommissionPeriodForUser();
 
                     foreach (int networkPeriodId in networkPeriodIds)
                     {
