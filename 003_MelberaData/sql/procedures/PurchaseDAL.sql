@@ -145,7 +145,7 @@ DROP PROCEDURE IF EXISTS usp_GetCountPurchaseDetailAdministrator;
 DELIMITER //
 CREATE PROCEDURE usp_GetCountPurchaseDetailAdministrator(IN PurchaseId INT)
 BEGIN
-    SELECT COUNT(*) FROM PurchaseDetail d WHERE d.PurchaseId = PurchaseId;
+    CALL usp_GetCountDetailPurchasesByPurchase(PurchaseId);
 END //
 DELIMITER ;
 
