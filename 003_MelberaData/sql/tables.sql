@@ -54,12 +54,6 @@ CREATE TABLE UserNetwork (
     CreationTime DATETIME, LastModifierTime DATETIME, CreationUser INT DEFAULT 0, LastModifierUser INT DEFAULT 0
 );
 
-CREATE TABLE NetworkFeed (
-    NetworkFeedId INT AUTO_INCREMENT PRIMARY KEY, NetworkPeriodId INT, UserId INT,
-    TotalEntrepreneurs INT DEFAULT 0, ActiveEntrepreneurs INT DEFAULT 0, NewEntrepreneurs INT DEFAULT 0, InactiveEntrepreneurs INT DEFAULT 0,
-    LastModifierTime DATETIME
-);
-
 -- Productos y tiendas. Category es la línea del producto ("No Discount" = sin descuento)
 CREATE TABLE Product (
     ProductId INT AUTO_INCREMENT PRIMARY KEY, ProductName VARCHAR(200), Description VARCHAR(1000), ImageName VARCHAR(300),

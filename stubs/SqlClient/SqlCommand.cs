@@ -1,6 +1,5 @@
-// Stand-in for SQL Server's client (System.Data.SqlClient): the command wraps MySqlConnector's command,
-// turns "[dbo].[usp_Name]" into "usp_Name" and a table-valued parameter into a comma-separated list
-// of its first column; everything else goes straight through.
+// Stand-in for SQL Server's client (System.Data.SqlClient): the command wraps MySqlConnector's command
+// and turns "[dbo].[usp_Name]" into "usp_Name"; everything else goes straight through.
 using System.Data;
 using System.Data.Common;
 using MySqlConnector;
@@ -34,33 +33,8 @@ namespace System.Data.SqlClient
         public override void Prepare() => _command.Prepare();
         protected override DbParameter CreateDbParameter() => _command.CreateParameter();
 
-        public override int ExecuteNonQuery()
-        {
-            ListParameters();
-            return _command.ExecuteNonQuery();
-        }
-
-        public override object ExecuteScalar()
-        {
-            ListParameters();
-            return _command.ExecuteScalar();
-        }
-
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
-        {
-            ListParameters();
-            return _command.ExecuteReader(behavior);
-        }
-
-        private void ListParameters()
-        {
-            foreach (MySqlParameter parameter in _command.Parameters)
-            {
-                if (parameter.Value is DataTable table)
-                {
-                    parameter.Value = string.Join(",", table.Rows.Cast<DataRow>().Select(row => row[0]));
-                }
-            }
-        }
+        public override int ExecuteNonQuery() => _command.ExecuteNonQuery();
+        public override object ExecuteScalar() => _command.ExecuteScalar();
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => _command.ExecuteReader(behavior);
     }
 }

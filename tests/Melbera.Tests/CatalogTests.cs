@@ -42,8 +42,8 @@ namespace Melbera.Tests
         [Fact]
         public async Task TypesOfPurchaseAndPayment()
         {
-            var newcomer = Insert("INSERT INTO Users (UserName, PackageId) VALUES ('cat_newcomer', 0)");
-            var partner = Insert("INSERT INTO Users (UserName, PackageId) VALUES ('cat_partner', 2)");
+            var newcomer = await _api.User("cat_newcomer");
+            var partner = await _api.User("cat_partner", package: 2);
 
             // Sin pack solo afiliación; con pack, afiliación a un pack mayor y las demás compras
             var forNewcomer = await _api.Call<List<TypePurchases>>("TypePurchase/GetTypePurchases", newcomer);
@@ -69,8 +69,13 @@ namespace Melbera.Tests
         [Fact]
         public async Task ShopCatalogPagesByNameAndLeavesOutInactiveAndNonWholesale()
         {
-            _api.Sql("INSERT INTO Product (ProductName, Price, ActivationPoints, NetworkPoints, Active, WholesaleVisualisable, Multipack) VALUES " +
-                "('CatShop 1', 10.5, 4, 3, 1, 1, 6), ('CatShop 2', 20, 8, 6, 1, 1, 1), ('CatShop 3', 30, 12, 9, 1, 0, 1), ('CatShop 4', 40, 16, 12, 0, 1, 1)");
+            foreach (var (number, price, active, visualisable, multipack) in new[] { (1, 10.5, true, true, 6), (2, 20, true, true, 1), (3, 30, true, false, 1), (4, 40, false, true, 1) })
+            {
+                await _api.Product(new SaveProduct
+                {
+                    ProductName = $"CatShop {number}", Price = price, ActivationPoints = 4 * number, NetworkPoints = 3 * number, Active = active, WholesaleVisualisable = visualisable, Multipack = multipack
+                });
+            }
 
             var all = await _api.Call<GetProductsPagination>("Product/ProductsPagination", new RequestProductPagination { number = 1, size = 1000 });
             Assert.Equal(1, all.TotalPages);
@@ -92,8 +97,8 @@ namespace Melbera.Tests
         [Fact]
         public async Task ProductSavedLoadedForEditAndUpdatedWithItsPackContents()
         {
-            var originalA = Insert("INSERT INTO Product (ProductName, IsOriginalProduct) VALUES ('CatOrig A', 1)");
-            var originalB = Insert("INSERT INTO Product (ProductName, IsOriginalProduct) VALUES ('CatOrig B', 1)");
+            var originalA = await _api.Product(new SaveProduct { ProductName = "CatOrig A", IsOriginalProduct = true, Active = true });
+            var originalB = await _api.Product(new SaveProduct { ProductName = "CatOrig B", IsOriginalProduct = true, Active = true });
             var bl = new ProductBL();
 
             Assert.True(await _api.Call<bool>("Product/SaveProduct", new SaveProduct
@@ -156,15 +161,16 @@ namespace Melbera.Tests
         public async Task HomePageListsSlidersAdvertisingLeadersAndProducts()
         {
             _api.Sql("INSERT INTO Slider (Title, ImageName) VALUES ('Cat slide', 'cat-slide.png'); INSERT INTO Advertising (Title, ImageName) VALUES ('Cat ad', 'cat-ad.png')");
-            var leaderId = Insert("INSERT INTO Users (UserName, Names, LastName) VALUES ('cat_leader', 'Lina', 'Catalan')");
-            _api.Sql($"INSERT INTO UserNetwork (UserId, RangeId) VALUES ({leaderId}, 4); INSERT INTO MainLeader (UserId, ImageName) VALUES ({leaderId}, 'cat-leader.png')");
-            var productId = Insert("INSERT INTO Product (ProductName, ImageName, Price) VALUES ('CatHome', 'cat-home.png', 15)");
+            await _api.NetworkPeriod("cat_home", "Inactive");
+            var leaderId = await _api.User("cat_leader");
+            _api.Sql($"UPDATE UserNetwork SET RangeId = 4 WHERE UserId = {leaderId}; INSERT INTO MainLeader (UserId, ImageName) VALUES ({leaderId}, 'cat-leader.png')");
+            var productId = await _api.Product(new SaveProduct { ProductName = "CatHome", ImageName = "cat-home.png", Price = 15, Active = true });
             _api.Sql($"INSERT INTO ProductIndex (ProductId) VALUES ({productId})");
 
             Assert.Contains(await _api.Call<List<SlidersPresentation>>("IndexPresentation/GetSlidersPresentation"), x => x.Title == "Cat slide" && x.ImageName == "cat-slide.png");
             Assert.Contains(await _api.Call<List<AdvertisingPresentation>>("IndexPresentation/GetAdvertisingsPresentation"), x => x.Title == "Cat ad" && x.ImageName == "cat-ad.png");
             var leader = (await _api.Call<List<MainLeadersPresentation>>("IndexPresentation/GetMainLeadersPresentation")).Single(x => x.UserId == leaderId);
-            Assert.Equal(("Lina Catalan", "Oro", "cat-leader.png"), (leader.FullName, leader.RangeName, leader.ImageName));
+            Assert.Equal(("cat_leader Red", "Oro", "cat-leader.png"), (leader.FullName, leader.RangeName, leader.ImageName));
             Assert.Contains(await _api.Call<List<ProductsIndexPresentation>>("IndexPresentation/GetProductsIndexPresentation"), x => x.ProductId == productId && x.Price == 15 && x.ImageName == "cat-home.png");
         }
     }

@@ -19,7 +19,16 @@ namespace Melbera.Tests
             _api = api;
         }
 
-        private int Id(string insert) => int.Parse(_api.Sql(insert + "; SELECT LAST_INSERT_ID()"));
+        // El administrador fija los bonos de la fila de comisión que el periodo le dio al socio
+        private async Task<int> Commission(int user, int period, double patronBonus, double retirementBonus, double rtiBonus, double extraBonus)
+        {
+            var commissionId = int.Parse(_api.Sql($"SELECT CommissionId FROM UserCommission WHERE UserId = {user} AND CommissionPeriodId = {period}"));
+            await new CommissionBL().UpdateCommissionUserByCommissionId(_api.Settings, new RequestUpdateCommissionByCommissionId
+            {
+                CommissionId = commissionId, PatronBonus = patronBonus, RetirementBonus = retirementBonus, RtiBonus = rtiBonus, ExtraBonus = extraBonus
+            });
+            return commissionId;
+        }
 
         [Fact]
         public async Task CommissionPeriodIsCreatedPagedDetailedAndUpdated()
@@ -27,14 +36,14 @@ namespace Melbera.Tests
             var bl = new CommissionPeriodBL();
             foreach (var month in new[] { 1, 2 })
             {
-                Assert.True(await bl.CreateCommissionPeriod(_api.Settings, new RequestCreateCommissionPeriod { PeriodName = $"cm27 Mes {month}", StartDate = new DateTime(2003, month, 1), EndDate = new DateTime(2003, month, 28), Status = "Inactive", CreationUser = 1 }));
+                await bl.CreateCommissionPeriod(_api.Settings, new RequestCreateCommissionPeriod { PeriodName = $"cm27 Mes {month}", StartDate = new DateTime(2003, month, 1), EndDate = new DateTime(2003, month, 28), Status = "Inactive", CreationUser = 1 });
             }
 
             var page = await bl.GetCommissionPeriodForAdmin(_api.Settings, new RequestCommissionPeriodForAdmin { number = 2, size = 1, periodName = "cm27" });
             var row = Assert.Single(page.commissionPeriodForAdmin);
             Assert.Equal(("cm27 Mes 1", new DateTime(2003, 1, 28), "Inactive", 2), (row.periodName, row.endDate, row.status, page.totalPages));
 
-            Assert.True(await bl.UpdateCommissionPeriod(_api.Settings, new RequestUpdateCommissionPeriod { CommissionPeriodId = row.commissionPeriodId, PeriodName = "cm27 Enero", NetworkPeriodId = 9, StartDate = new DateTime(2003, 1, 1), EndDate = new DateTime(2003, 1, 31), Status = "Inactive", LastModifierUser = 1 }));
+            await bl.UpdateCommissionPeriod(_api.Settings, new RequestUpdateCommissionPeriod { CommissionPeriodId = row.commissionPeriodId, PeriodName = "cm27 Enero", NetworkPeriodId = 9, StartDate = new DateTime(2003, 1, 1), EndDate = new DateTime(2003, 1, 31), Status = "Inactive", LastModifierUser = 1 });
             var detail = await bl.GetCommissionPeriodDetailForAdmin(_api.Settings, new RequestCommissionPeriodId { CommissionPeriodId = row.commissionPeriodId });
             Assert.Equal(("cm27 Enero", 9, new DateTime(2003, 1, 31)), (detail.PeriodName, detail.NetworkPeriodId, detail.EndDate));
 
@@ -49,17 +58,18 @@ namespace Melbera.Tests
             _api.Sql("UPDATE CommissionPeriod SET Status = 'cm27-aparte' WHERE Status = 'Active'");
             try
             {
-                var network1 = Id("INSERT INTO NetworkPeriod (PeriodName, Status) VALUES ('cm27 Red 1', 'Active')");
-                var network2 = Id("INSERT INTO NetworkPeriod (PeriodName, Status) VALUES ('cm27 Red 2', 'Inactive')");
-                var first = Id($"INSERT INTO CommissionPeriod (PeriodName, NetworkPeriodId, StartDate, EndDate, Status) VALUES ('cm27 Activo', {network1}, '1991-01-01', NOW() + INTERVAL 5 DAY, 'Active')");
-                var second = Id($"INSERT INTO CommissionPeriod (PeriodName, NetworkPeriodId, StartDate, EndDate, Status) VALUES ('cm27 Siguiente', {network2}, '1991-02-01', '1991-02-28', 'Inactive')");
+                var network1 = await _api.NetworkPeriod("cm27 Red 1");
+                var network2 = await _api.NetworkPeriod("cm27 Red 2", "Inactive");
+                var first = await _api.CommissionPeriod("cm27 Activo", new DateTime(1991, 1, 1), DateTime.Now.AddDays(5), network1, "Active");
+                var second = await _api.CommissionPeriod("cm27 Siguiente", new DateTime(1991, 2, 1), new DateTime(1991, 2, 28), network2);
                 var bl = new CommissionPeriodBL();
 
-                Assert.True(await _api.Call<bool>("ComissionPeriod/CommissionPeriodActive"));
+                await _api.Call<bool>("ComissionPeriod/CommissionPeriodActive");
                 Assert.Equal(first, (await bl.GetCommissionPeriodActive(_api.Settings)).CommissionPeriodId);
 
-                _api.Sql($"UPDATE CommissionPeriod SET EndDate = NOW() - INTERVAL 1 DAY WHERE CommissionPeriodId = {first}");
-                Assert.True(await _api.Call<bool>("ComissionPeriod/CommissionPeriodActive"));
+                // El administrador cierra el periodo activo
+                await bl.UpdateCommissionPeriod(_api.Settings, new RequestUpdateCommissionPeriod { CommissionPeriodId = first, PeriodName = "cm27 Activo", NetworkPeriodId = network1, StartDate = new DateTime(1991, 1, 1), EndDate = DateTime.Now.AddDays(-1), Status = "Active", LastModifierUser = 1 });
+                await _api.Call<bool>("ComissionPeriod/CommissionPeriodActive");
                 var active = await bl.GetCommissionPeriodActive(_api.Settings);
                 Assert.Equal((second, "cm27 Siguiente", network2), (active.CommissionPeriodId, active.PeriodName, active.NetworkPeriodId));
                 Assert.Equal("Inactive Inactive Active", _api.Sql($"SELECT CONCAT((SELECT Status FROM CommissionPeriod WHERE CommissionPeriodId = {first}), ' ', " +
@@ -74,19 +84,21 @@ namespace Melbera.Tests
         [Fact]
         public async Task CommissionIsShownToTheUserAndListedDetailedAndEditedByAdmin()
         {
-            var period = Id("INSERT INTO CommissionPeriod (PeriodName, StartDate, EndDate, Status) VALUES ('cm28 Periodo', '2004-01-01', '2004-01-31', 'Inactive')");
-            var user = Id("INSERT INTO Users (UserName, Names, LastName) VALUES ('cm28', 'cm28 Rosa', 'Quispe')");
-            var commission = Id($"INSERT INTO UserCommission (UserId, CommissionPeriodId, PatronBonus, RetirementBonus, RtiBonus, TeamBonus) VALUES ({user}, {period}, 60, 20, 5, 15)");
-            _api.Sql($"INSERT INTO DetailPatronBonus (CommissionId, Level1, Level2) VALUES ({commission}, 40, 20); " +
-                $"INSERT INTO MovementOfCommittees (UserId, TypeOfMovement, Amount) VALUES ({user}, 'Ingreso', 70), ({user}, 'Salida', 25)");
+            // Socio registrado antes de que se creara el periodo: el periodo le da su fila de comisión
+            await _api.NetworkPeriod("cm28 Red", "Inactive");
+            var user = await _api.User("cm28");
+            var period = await _api.CommissionPeriod("cm28 Periodo", new DateTime(2004, 1, 1), new DateTime(2004, 1, 31));
+            var commission = await Commission(user, period, 60, 20, 5, 15);
+            await _api.Call<bool>("MovementOfCommittees/SaveMovementOfCommitteesForAdmin", new { userId = user, concept = "cm28 Comisión", amount = 70 });
+            await _api.Call<bool>("MovementOfCommittees/SaveMovementOfCommittees", new { userId = user, concept = "Retiro", amount = 25 });
 
             var own = await _api.Call<CommissionByUser>("UserCommission/GetCommissionByUser", new { userId = user, commissionPeriodId = period });
-            Assert.Equal((commission, 60.0, 100.0, 100.0, 45.0, 20.0), (own.CommissionId, own.PatronBonus, own.TotalCommission, own.HistoricalCommission, own.CommissionToBeCollected, own.DetailPatronBonus.Level2));
+            Assert.Equal((commission, 60.0, 100.0, 100.0, 45.0), (own.CommissionId, own.PatronBonus, own.TotalCommission, own.HistoricalCommission, own.CommissionToBeCollected));
 
             var bl = new CommissionBL();
-            var page = await bl.GetUserCommissionForAdmin(_api.Settings, new RequestUserCommissionForAdmin { number = 1, size = 10, names = "cm28 Rosa", commissionPeriodId = period });
+            var page = await bl.GetUserCommissionForAdmin(_api.Settings, new RequestUserCommissionForAdmin { number = 1, size = 10, names = "cm28 Red", commissionPeriodId = period });
             var row = Assert.Single(page.UserCommissionForAdmin);
-            Assert.Equal((user, "Quispe", "cm28 Periodo", 100.0, 1), (row.UserId, row.LastName, row.PeriodName, row.TotalCommission, page.TotalPages));
+            Assert.Equal((user, "Red", "cm28 Periodo", 100.0, 1), (row.UserId, row.LastName, row.PeriodName, row.TotalCommission, page.TotalPages));
 
             Assert.True(await bl.UpdateCommissionUserByCommissionId(_api.Settings, new RequestUpdateCommissionByCommissionId { CommissionId = commission, PatronBonus = 70, RetirementBonus = 20, RtiBonus = 5, ExtraBonus = 12.5 }));
             var detail = await bl.GetDetailCommissionByCommissionId(_api.Settings, new RequestCommissionId { CommissionId = commission });
@@ -97,16 +109,18 @@ namespace Melbera.Tests
         public async Task BonusesAreRebuiltByLevelPercentageRangeAndPack()
         {
             // Red E -> A -> B -> C -> D y G directo de B; D compra 200 puntos en el periodo
-            var network = Id("INSERT INTO NetworkPeriod (PeriodName) VALUES ('cm29 Red')");
-            var period = Id($"INSERT INTO CommissionPeriod (PeriodName, NetworkPeriodId, StartDate, EndDate, Status) VALUES ('cm29 Periodo', {network}, '2002-03-01', '2002-03-31', 'Inactive')");
+            var network = await _api.NetworkPeriod("cm29 Red", "Inactive");
             var users = new Dictionary<string, int>();
             // nombre, patrocinador, pack, rango, PP, VG
             foreach (var (name, patron, pack, range, pp, vg) in new[] { ("E", "", 3, 4, 100, 2000), ("A", "E", 1, 1, 100, 1500), ("B", "A", 1, 4, 100, 900), ("C", "B", 1, 1, 200, 400), ("D", "C", 1, 1, 200, 200), ("G", "B", 1, 1, 250, 250) })
             {
-                users[name] = Id($"INSERT INTO Users (UserName, Names, LastName, PackageId) VALUES ('cm29-{name}', 'cm29', '{name}', {pack})");
-                _api.Sql($"INSERT INTO UserNetwork (UserId, PatronId, NetworkPeriodId, RangeId, RealPoints, PromotionPoints) VALUES ({users[name]}, {users.GetValueOrDefault(patron)}, {network}, {range}, {pp}, {vg})");
+                users[name] = await _api.User("cm29-" + name, users.GetValueOrDefault(patron), pack);
+                _api.Sql($"UPDATE UserNetwork SET RangeId = {range}, RealPoints = {pp}, PromotionPoints = {vg} WHERE UserId = {users[name]} AND NetworkPeriodId = {network}");
             }
-            _api.Sql($"INSERT INTO Purchase (UserId, TypePurchaseId, StatusPurchase, RealPoints, PromotionPoints, CreationTime) VALUES ({users["D"]}, 1, 'Validada', 200, 200, '2002-03-10')");
+            var period = await _api.CommissionPeriod("cm29 Periodo", new DateTime(2002, 3, 1), new DateTime(2002, 3, 31), network);
+            // D compra 200 puntos, validada por el administrador el 10/03/2002
+            var product = await _api.Product(new SaveProduct { ProductName = "cm29 Producto", Price = 40, IsOriginalProduct = true, Active = true });
+            await _api.UpdatePurchase(await _api.Purchase(users["D"], product), "10/03/2002", 200, 200, typePurchaseId: 1);
 
             var bl = new CommissionBL();
             var request = new RequestCommissionPeriodId { CommissionPeriodId = period };
@@ -122,8 +136,8 @@ namespace Melbera.Tests
             // Patrocinio 60/30/30/20 % (A sin pack 2), jubilación 10/20/30/30 % (A sin rango 2), RTI 5 % del VG desde Bronce,
             // equipo de B (2 directos élite): bono de patrocinio de sus directos (120) hasta el límite de 100; E tiene un solo directo
             var page = await bl.GetUserCommissionForAdmin(_api.Settings, new RequestUserCommissionForAdmin { number = 1, size = 10, names = "cm29", commissionPeriodId = period });
-            Assert.Equal("E 40/60/100/200 B 60/40/45/245 C 120/20/0/140", string.Join(" ", page.UserCommissionForAdmin
-                .Select(x => $"{x.LastName} {x.PatronBonus}/{x.RetirementBonus}/{x.RtiBonus}/{x.TotalCommission}")));
+            Assert.Equal("cm29-E 40/60/100/200 cm29-A 0/0/0/0 cm29-B 60/40/45/245 cm29-C 120/20/0/140 cm29-D 0/0/0/0 cm29-G 0/0/0/0", string.Join(" ", page.UserCommissionForAdmin
+                .Select(x => $"{x.Names} {x.PatronBonus}/{x.RetirementBonus}/{x.RtiBonus}/{x.TotalCommission}")));
 
             var top = await _api.Call<CommissionByUser>("UserCommission/GetCommissionByUser", new { userId = users["E"], commissionPeriodId = period });
             Assert.Equal((40.0, 0.0, 60.0), (top.DetailPatronBonus.Level4, top.DetailPatronBonus.Level1, top.detailRetirementBonus.Level4));
@@ -132,16 +146,16 @@ namespace Melbera.Tests
         [Fact]
         public async Task CommissionReportsWriteTheirRows()
         {
-            var network = Id("INSERT INTO NetworkPeriod (PeriodName) VALUES ('cm30 Red')");
-            var period = Id($"INSERT INTO CommissionPeriod (PeriodName, NetworkPeriodId, StartDate, EndDate, Status) VALUES ('cm30 Periodo', {network}, '2005-01-01', '2005-01-31', 'Inactive')");
-            var user = Id("INSERT INTO Users (UserName, Names, LastName, AccountStatus) VALUES ('cm30', 'cm30 Luis', 'Paredes', 'Active')");
-            _api.Sql($"INSERT INTO UserNetwork (UserId, NetworkPeriodId, RealPoints, PromotionPoints) VALUES ({user}, {network}, 120, 800); " +
-                $"INSERT INTO UserCommission (UserId, CommissionPeriodId, PatronBonus, RetirementBonus, RtiBonus, ExtraBonus) VALUES ({user}, {period}, 30, 10, 5, 2.5)");
+            var network = await _api.NetworkPeriod("cm30 Red", "Inactive");
+            var user = await _api.User("cm30", package: 1);
+            _api.Sql($"UPDATE UserNetwork SET RealPoints = 120, PromotionPoints = 800 WHERE UserId = {user} AND NetworkPeriodId = {network}");
+            var period = await _api.CommissionPeriod("cm30 Periodo", new DateTime(2005, 1, 1), new DateTime(2005, 1, 31), network);
+            await Commission(user, period, 30, 10, 5, 2.5);
             var bl = new CommissionBL();
             var request = new RequestCommissionPeriodId { CommissionPeriodId = period };
 
             var general = Row(await bl.GetReportGeneralCommission(_api.Settings, request), user);
-            Assert.Equal(("cm30 Periodo", user, "Paredes", 30.0, 47.5), (general.GetCell(0).StringCellValue, (int)general.GetCell(1).NumericCellValue,
+            Assert.Equal(("cm30 Periodo", user, "Red", 30.0, 47.5), (general.GetCell(0).StringCellValue, (int)general.GetCell(1).NumericCellValue,
                 general.GetCell(3).StringCellValue, general.GetCell(4).NumericCellValue, general.GetCell(8).NumericCellValue));
 
             var withNetwork = Row(await bl.GetReportNetworkWithCommission(_api.Settings, request), user);

@@ -1,3 +1,4 @@
+using System.Net;
 using Welmetro.Entities;
 using Welmetro.Logic;
 
@@ -22,10 +23,10 @@ namespace Melbera.Tests
         [Fact]
         public async Task WrongPasswordAndNonAdminAreRefused()
         {
-            _api.Sql("INSERT INTO Users (UserName, Password, TypeClient) VALUES ('login_client', 'secret1', 'Client')");
+            await _api.Register("login_client");
 
             Assert.False(await new LoginBL().ValidateLoginAsync(_api.Settings, "admin", "wrong"));
-            Assert.False(await new LoginBL().ValidateLoginAsync(_api.Settings, "login_client", "secret1"));
+            Assert.False(await new LoginBL().ValidateLoginAsync(_api.Settings, "login_client", "pw"));
         }
 
         [Fact]
@@ -34,7 +35,8 @@ namespace Melbera.Tests
             var settings = new ApiSettings { AuthToken = "not-a-token", UrlLogin = _api.Settings.UrlLogin };
 
             Assert.False(await new LoginBL().ValidateLoginAsync(settings, "admin", "admin123"));
-            await Assert.ThrowsAsync<HttpRequestException>(() => _api.Call<Login>("Login/ValidateLogin", new { userId = "admin", password = "admin123" }, "not-a-token"));
+            var refused = await Assert.ThrowsAsync<HttpRequestException>(() => _api.Call<Login>("Login/ValidateLogin", new { userId = "admin", password = "admin123" }, "not-a-token"));
+            Assert.Equal(HttpStatusCode.Unauthorized, refused.StatusCode);
         }
 
         [Fact]

@@ -16,14 +16,22 @@ namespace Melbera.Tests
             _api = api;
         }
 
-        private int Id(string insert) => int.Parse(_api.Sql(insert + "; SELECT LAST_INSERT_ID()"));
-
         [Fact]
         public async Task CommissionsToBeReceivedWriteOneMovementPerUserWithCommission()
         {
-            var period = Id("INSERT INTO CommissionPeriod (PeriodName, StartDate, EndDate, Status) VALUES ('mv31 Periodo', '2006-01-01', '2006-01-31', 'Inactive')");
-            var users = Enumerable.Range(1, 3).Select(i => Id($"INSERT INTO Users (UserName, Names, LastName) VALUES ('mv31-{i}', 'mv31 Socio', 'Ramos')")).ToList();
-            _api.Sql($"INSERT INTO UserCommission (UserId, CommissionPeriodId, PatronBonus, TeamBonus) VALUES ({users[0]}, {period}, 50, 10), ({users[1]}, {period}, 30, 0), ({users[2]}, {period}, 0, 0)");
+            // Socios de la red registrados antes del periodo; el administrador fija sus comisiones: 60, 30 y 0
+            await _api.NetworkPeriod("mv31 Red", "Inactive");
+            var users = new List<int>();
+            for (var i = 1; i <= 3; i++)
+            {
+                users.Add(await _api.User($"mv31-{i}"));
+            }
+            var period = await _api.CommissionPeriod("mv31 Periodo", new DateTime(2006, 1, 1), new DateTime(2006, 1, 31));
+            foreach (var (user, patronBonus, extraBonus) in new[] { (users[0], 50, 10), (users[1], 30, 0) })
+            {
+                var commissionId = int.Parse(_api.Sql($"SELECT CommissionId FROM UserCommission WHERE UserId = {user} AND CommissionPeriodId = {period}"));
+                await new CommissionBL().UpdateCommissionUserByCommissionId(_api.Settings, new RequestUpdateCommissionByCommissionId { CommissionId = commissionId, PatronBonus = patronBonus, ExtraBonus = extraBonus });
+            }
             var bl = new MovementOfCommitteesBL();
 
             for (var i = 0; i < 2; i++)
@@ -40,18 +48,18 @@ namespace Melbera.Tests
         [Fact]
         public async Task UserRequestsPayoutAndAdminUpdatesAddsListsAndReports()
         {
-            var user = Id("INSERT INTO Users (UserName, Names, LastName) VALUES ('mv31-carla', 'mv31 Carla', 'Vega')");
-            _api.Sql($"INSERT INTO MovementOfCommittees (UserId, TypeOfMovement, Concept, Amount, Status, CreationTime) VALUES ({user}, 'Ingreso', 'mv31 Comision', 100, 'Realizado', NOW() - INTERVAL 1 DAY)");
+            var user = await _api.User("mv31-carla");
+            var bl = new MovementOfCommitteesBL();
+            await bl.SaveMovementOfCommitteesForAdmin(_api.Settings, new RequestSaveMovementOfCommitteesByAdmin { userId = user, concept = "mv31 Comision", amount = 100 });
 
             Assert.True(await _api.Call<bool>("MovementOfCommittees/SaveMovementOfCommittees", new { userId = user, concept = "Retiro", receipt = "R-31", fileName = "r31.png", amount = 40 }));
             var own = await _api.Call<GetMovementOfCommitteesPagination>("MovementOfCommittees/GetMovementOfCommitteesForUser", new { number = 1, size = 10, userId = user });
             var payout = own.MovementOfCommitteesForUsers[0];
             Assert.Equal((2, "Salida", "Pendiente", 40.0, 60.0), (own.MovementOfCommitteesForUsers.Count, payout.TypeOfMovement, payout.Status, payout.Amount, payout.PendingAmount));
 
-            var bl = new MovementOfCommitteesBL();
             Assert.True(await bl.UpdateMovementOfCommitteesForAdmin(_api.Settings, new RequestUpdateMovementOfCommitteesByAdmin { movementOfCommitteesId = payout.MovementOfCommitteesId, userId = user, concept = "Retiro", amount = 40, status = "Realizado", fileName = "pago31.png", observation = "Pagado BCP" }));
             var detail = await bl.GetDetailMovementOfCommittees(_api.Settings, new RequestMovementOfCommitteesId { movementOfCommitteesId = payout.MovementOfCommitteesId });
-            Assert.Equal(("mv31 Carla Vega", "Realizado", "Pagado BCP", "R-31", 60.0), (detail.NamesUser, detail.Status, detail.Observation, detail.Receipt, detail.PendingAmount));
+            Assert.Equal(("mv31-carla Red", "Realizado", "Pagado BCP", "R-31", 60.0), (detail.NamesUser, detail.Status, detail.Observation, detail.Receipt, detail.PendingAmount));
 
             Assert.True(await bl.SaveMovementOfCommitteesForAdmin(_api.Settings, new RequestSaveMovementOfCommitteesByAdmin { userId = user, concept = "mv31 Ajuste", amount = 15 }));
             var incomes = await bl.GetMovementOfCommitteesForAdmin(_api.Settings, new RequestMovementOfCommittees { number = 1, size = 10, userId = user, typeOfMovement = "Ingreso" });
@@ -59,15 +67,15 @@ namespace Melbera.Tests
 
             var file = await bl.GetMovementOfCommitteesForReport(_api.Settings, new RequestMovementOfCommitteesForReport { userId = user });
             var row = new XSSFWorkbook(Path.Combine(ApiFixture.Root, "005_MelberaApi/StaticFiles/ReportMovementOfCommittees", file)).GetSheetAt(0).GetRow(2);
-            Assert.Equal(("mv31 Carla Vega", "Salida", "Retiro", 40.0, 60.0), (row.GetCell(1).StringCellValue, row.GetCell(3).StringCellValue,
+            Assert.Equal(("mv31-carla Red", "Salida", "Retiro", 40.0, 60.0), (row.GetCell(1).StringCellValue, row.GetCell(3).StringCellValue,
                 row.GetCell(4).StringCellValue, row.GetCell(6).NumericCellValue, row.GetCell(7).NumericCellValue));
         }
 
         [Fact]
         public async Task AvailableBalanceIsIncreasedDecreasedAndListed()
         {
-            var store = Id("INSERT INTO Store (StoreName) VALUES ('mv32 Mayorista')");
-            _api.Sql($"INSERT INTO AvailableBalance (StoreId, Amount) VALUES ({store}, 100)");
+            var store = await _api.Store("mv32 Mayorista");
+            await _api.Balance(store, 100);
             var bl = new AvailableBalanceBL();
 
             Assert.True(await bl.UpdateAvailableBalance(_api.Settings, new RequestUpdateAvailableBalance { storeId = store, increase = 250, decrease = 70.5, LastModifierTime = DateTime.Now }));

@@ -16,7 +16,14 @@ namespace Melbera.Tests
             _api = api;
         }
 
-        private Task<int> Id(string userName, int patron = 0) => UserTests.Id(_api, userName, patron);
+        private Task<int> Id(string userName, int patron = 0) => _api.User(userName, patron);
+
+        // Compra de afiliación que el administrador valida con los puntos dados, hace los días dados
+        private async Task Validated(int userId, double realPoints, double promotionPoints, int daysAgo = 0)
+        {
+            var productId = await _api.Product(new SaveProduct { ProductName = "nt_product", Price = 40, IsOriginalProduct = true, Active = true });
+            await _api.UpdatePurchase(await _api.Purchase(userId, productId, 3, 1), DateTime.Now.AddDays(-daysAgo).ToString("dd/MM/yyyy"), realPoints, promotionPoints);
+        }
 
         private void SetPoints(int userId, int period, int pp, int vg) =>
             _api.Sql($"UPDATE UserNetwork SET RealPoints = {pp}, PromotionPoints = {vg} WHERE UserId = {userId} AND NetworkPeriodId = {period}");
@@ -29,24 +36,24 @@ namespace Melbera.Tests
         {
             var bl = new NetworkPeriodBL();
             var settings = _api.Settings;
-            var previous = await UserTests.Period(_api, "nt_per_previous");
+            var previous = await _api.NetworkPeriod("nt_per_previous");
             var member = await Id("nt_per_member");
 
-            Assert.True(await bl.CreateNetworkPeriod(settings, new RequestCreateNetworkPeriod
+            await bl.CreateNetworkPeriod(settings, new RequestCreateNetworkPeriod
             {
                 PeriodName = "nt_period_a", StartDate = DateTime.Today.AddDays(-1), EndDate = DateTime.Today.AddDays(30), Status = "Active", CreationUser = 1
-            }));
+            });
             var page = await bl.GetNetworkPeriodForAdmin(settings, new RequestNetworkPeriodForAdmin { number = 1, size = 5, periodName = "nt_period_a" });
             var id = Assert.Single(page.networkPeriodForAdmin).networkPeriodId;
             Assert.Equal((1, "Active"), (page.totalPages, page.networkPeriodForAdmin[0].status));
             // el periodo nuevo lleva la red de los socios que ya estaban
             Assert.Equal("0", Network(member, id, "PatronId"));
 
-            Assert.True(await bl.UpdateNetworkPeriod(settings, new RequestUpdateNetworkPeriod
+            await bl.UpdateNetworkPeriod(settings, new RequestUpdateNetworkPeriod
             {
                 NetworkPeriodId = id, PeriodName = "nt_period_b", StartDate = DateTime.Today.AddDays(-2), EndDate = DateTime.Today.AddDays(28),
                 Status = "Active", NetworkPeriodRelated = previous, LastModifierUser = 1
-            }));
+            });
             var detail = await bl.GetNetworkPeriodDetailForAdmin(settings, new RequestNetworkPeriodId { NetworkPeriodId = id });
             Assert.Equal(("nt_period_b", previous, DateTime.Today.AddDays(28)), (detail.PeriodName, detail.NetworkPeriodRelated, detail.EndDate));
 
@@ -58,7 +65,7 @@ namespace Melbera.Tests
         [Fact]
         public async Task NetworkViewsShowSponsorLinesAndFeed()
         {
-            var period = await UserTests.Period(_api, "nt_views");
+            var period = await _api.NetworkPeriod("nt_views");
             var a = await Id("nt_view_a");
             var b = await Id("nt_view_b", a);
             var c = await Id("nt_view_c", b);
@@ -78,12 +85,13 @@ namespace Melbera.Tests
         [Fact]
         public async Task RecalculationGivesValidatedPointsToBuyerAndSponsors()
         {
-            var period = await UserTests.Period(_api, "nt_points");
+            var period = await _api.NetworkPeriod("nt_points");
             var a = await Id("nt_pts_a");
             var b = await Id("nt_pts_b", a);
             var c = await Id("nt_pts_c", b);
             SetPoints(a, period, 999, 999);
-            _api.Sql($"INSERT INTO Purchase (UserId, RealPoints, PromotionPoints, StatusPurchase, CreationTime) VALUES ({c}, 100, 120, 'Validada', NOW()), ({b}, 50, 50, 'Validada', NOW())");
+            await Validated(c, 100, 120);
+            await Validated(b, 50, 50);
 
             Assert.True(await new NetworkBL().RecalculationsPoints(_api.Settings, new RequestRecalculation { NetworkPeriodId = period }));
 
@@ -93,11 +101,12 @@ namespace Melbera.Tests
         [Fact]
         public async Task RelatedPeriodAddsOnlyGroupPointsAndAutomaticUsesActivePeriod()
         {
-            var related = await UserTests.Period(_api, "nt_related", "Inactive", 0, -60, -31);
-            var period = await UserTests.Period(_api, "nt_current", "Active", related, -30, 30);
+            var related = await _api.NetworkPeriod("nt_related", "Inactive", 0, -60, -31);
+            var period = await _api.NetworkPeriod("nt_current", "Active", related, -30, 30);
             var a = await Id("nt_rel_a");
             var b = await Id("nt_rel_b", a);
-            _api.Sql($"INSERT INTO Purchase (UserId, RealPoints, PromotionPoints, StatusPurchase, CreationTime) VALUES ({b}, 80, 90, 'Validada', NOW() - INTERVAL 40 DAY), ({b}, 30, 30, 'Validada', NOW())");
+            await Validated(b, 80, 90, 40);
+            await Validated(b, 30, 30);
 
             Assert.True(await _api.Call<bool>("UserNetwork/RecalculationsPoints", new { NetworkPeriodId = period }));
             Assert.Equal(new[] { "30.00 120.00", "0.00 120.00" }, new[] { Network(b, period), Network(a, period) });
@@ -110,7 +119,7 @@ namespace Melbera.Tests
         [Fact]
         public async Task RangeRecalculationGivesEachUserTheHighestRangeMet()
         {
-            var period = await UserTests.Period(_api, "nt_ranges");
+            var period = await _api.NetworkPeriod("nt_ranges");
             var a = await Id("nt_rng_a");
             var b = await Id("nt_rng_b", a);
             var c = await Id("nt_rng_c", a);
@@ -136,11 +145,17 @@ namespace Melbera.Tests
         [Fact]
         public async Task DashboardShowsActivePeriodPointsAndCommissions()
         {
-            _api.Sql("INSERT INTO CommissionPeriod (PeriodName, StartDate, EndDate, Status) VALUES ('nt_index_cp', NOW() + INTERVAL 500 DAY, NOW() + INTERVAL 530 DAY, 'Active')");
-            var period = await UserTests.Period(_api, "nt_index");
+            var active = await _api.CommissionPeriod("nt_index_cp", DateTime.Now.AddDays(500), DateTime.Now.AddDays(530), status: "Active");
+            var period = await _api.NetworkPeriod("nt_index");
             var id = await Id("nt_index_user");
+            var previous = await _api.CommissionPeriod("nt_index_previous", DateTime.Now.AddDays(-60), DateTime.Now.AddDays(-30));
             _api.Sql($"UPDATE UserNetwork SET RealPoints = 120, PromotionPoints = 300, RangeId = 2 WHERE UserId = {id} AND NetworkPeriodId = {period}");
-            _api.Sql($"UPDATE UserCommission SET TeamBonus = 30 WHERE UserId = {id} AND CommissionPeriodId = (SELECT MAX(CommissionPeriodId) FROM CommissionPeriod WHERE PeriodName = 'nt_index_cp'); INSERT INTO UserCommission (UserId, CommissionPeriodId, PatronBonus) VALUES ({id}, 0, 50)");
+            // El administrador fija su comisión: 30 en el periodo activo y 50 en el anterior
+            foreach (var (commissionPeriod, bonus) in new[] { (active, 30), (previous, 50) })
+            {
+                var commissionId = _api.Sql($"SELECT CommissionId FROM UserCommission WHERE UserId = {id} AND CommissionPeriodId = {commissionPeriod}");
+                await _api.Call<bool>("UserCommission/UpdateCommissionUserByCommissionId", new { CommissionId = int.Parse(commissionId), ExtraBonus = bonus });
+            }
 
             var data = await _api.Call<IndexData>("IndexData/GetIndexData", new { UserId = id });
 

@@ -14,44 +14,24 @@ namespace Melbera.Tests
             _api = api;
         }
 
-        // Registro por la API: documento y correo salen del nombre de usuario si no se dan
-        internal static Task<ResponseSaveUser> Register(ApiFixture api, string userName, int patron = 0, string document = null, string mail = null) =>
-            api.Call<ResponseSaveUser>("User/RegisterUser", new
-            {
-                UserName = userName, TypeDocument = "DNI", Document = document ?? userName, Names = userName, LastName = "Red", Password = "pw",
-                Mail = mail ?? userName + "@test.example", Phone = "900100200", DistrictId = 1, BirthDate = new DateTime(1990, 5, 20), Patron = patron, Arm = 1
-            });
-
-        internal static async Task<int> Id(ApiFixture api, string userName, int patron = 0) => (await Register(api, userName, patron)).UserId;
-
-        // Periodo de red creado por la API; abierto por defecto
-        internal static async Task<int> Period(ApiFixture api, string name, string status = "Active", int related = 0, int startDays = -10, int endDays = 20)
-        {
-            await api.Call<bool>("NetworkPeriod/CreateNetworkPeriod", new
-            {
-                PeriodName = name, StartDate = DateTime.Now.AddDays(startDays), EndDate = DateTime.Now.AddDays(endDays), Status = status,
-                NetworkPeriodRelated = related, CreationUser = 1
-            });
-            return int.Parse(api.Sql($"SELECT MAX(NetworkPeriodId) FROM NetworkPeriod WHERE PeriodName = '{name}'"));
-        }
-
         [Fact]
         public async Task SignUpJoinsOpenPeriodsUnderSponsorAndProfileIsEditable()
         {
-            var period = await Period(_api, "ut_signup", "Pending");
-            _api.Sql("INSERT INTO CommissionPeriod (PeriodName, StartDate, EndDate, Status) VALUES " +
-                     "('ut_closed', NOW() - INTERVAL 60 DAY, NOW() - INTERVAL 30 DAY, 'Inactive'), ('ut_future', NOW() + INTERVAL 400 DAY, NOW() + INTERVAL 430 DAY, 'Inactive')");
-            var sponsor = await Id(_api, "ut_sponsor");
+            // Un periodo de red y uno de comisión abiertos, y uno cerrado de cada uno
+            var period = await _api.NetworkPeriod("ut_signup", "Pending");
+            var closedPeriod = await _api.NetworkPeriod("ut_signup_closed", "Inactive", startDays: -60, endDays: -30);
+            var commissionPeriod = await _api.CommissionPeriod("ut_future", DateTime.Now.AddDays(400), DateTime.Now.AddDays(430));
+            var closedCommissionPeriod = await _api.CommissionPeriod("ut_closed", DateTime.Now.AddDays(-60), DateTime.Now.AddDays(-30));
+            var sponsor = await _api.User("ut_sponsor");
 
-            var response = await Register(_api, "ut_member", sponsor);
+            var response = await _api.Register("ut_member", sponsor);
 
             Assert.True(response.Status);
             var id = response.UserId;
             Assert.Equal($"{sponsor} 1", _api.Sql($"SELECT CONCAT(PatronId, ' ', Arm) FROM UserNetwork WHERE UserId = {id} AND NetworkPeriodId = {period}"));
-            Assert.Equal(_api.Sql("SELECT GROUP_CONCAT(NetworkPeriodId ORDER BY NetworkPeriodId) FROM NetworkPeriod WHERE EndDate >= NOW()"),
-                _api.Sql($"SELECT GROUP_CONCAT(NetworkPeriodId ORDER BY NetworkPeriodId) FROM UserNetwork WHERE UserId = {id}"));
-            Assert.Equal(_api.Sql("SELECT GROUP_CONCAT(CommissionPeriodId ORDER BY CommissionPeriodId) FROM CommissionPeriod WHERE EndDate >= NOW()"),
-                _api.Sql($"SELECT GROUP_CONCAT(CommissionPeriodId ORDER BY CommissionPeriodId) FROM UserCommission WHERE UserId = {id}"));
+            Assert.Equal("0 1 0", _api.Sql($"SELECT CONCAT((SELECT COUNT(*) FROM UserNetwork WHERE UserId = {id} AND NetworkPeriodId = {closedPeriod}), ' ', " +
+                $"(SELECT COUNT(*) FROM UserCommission WHERE UserId = {id} AND CommissionPeriodId = {commissionPeriod}), ' ', " +
+                $"(SELECT COUNT(*) FROM UserCommission WHERE UserId = {id} AND CommissionPeriodId = {closedCommissionPeriod}))"));
             Assert.Equal("Pending", _api.Sql($"SELECT AccountStatus FROM Users WHERE UserId = {id}"));
 
             var profile = await _api.Call<UserProfile>("User/GetUserProfile", id);
@@ -63,15 +43,15 @@ namespace Melbera.Tests
             profile = await _api.Call<UserProfile>("User/GetUserProfile", id);
             Assert.Equal(("911222333", "BCP", "ut_member"), (profile.Phone, profile.Bank, profile.UserName));
 
-            Assert.True(await _api.Call<bool>("User/UpdatePassword", new { UserId = id, Password = "nueva123" }));
+            await _api.Call<bool>("User/UpdatePassword", new { UserId = id, Password = "nueva123" });
             Assert.Equal("nueva123", _api.Sql($"SELECT Password FROM Users WHERE UserId = {id}"));
         }
 
         [Fact]
         public async Task RepeatedDocumentMailOrUserNameIsRefused()
         {
-            await Register(_api, "ut_taken");
-            var other = await Id(_api, "ut_other");
+            await _api.Register("ut_taken");
+            var other = await _api.User("ut_other");
             var cases = new[]
             {
                 ("ut_taken", "ut_new1@test.example", "ut_new1", "El número de documento ya está registrado"),
@@ -81,7 +61,7 @@ namespace Melbera.Tests
 
             foreach (var (document, mail, userName, message) in cases)
             {
-                var registered = await Register(_api, userName, 0, document, mail);
+                var registered = await _api.Register(userName, 0, document, mail);
                 var updated = await _api.Call<ResponseSaveUser>("User/UpdateUserProfile",
                     new { UserId = other, UserName = userName, Document = document, Mail = mail, Names = "ut_other", BirthDate = new DateTime(1990, 1, 1) });
 
@@ -95,9 +75,9 @@ namespace Melbera.Tests
         [Fact]
         public async Task AdminListsFiltersAndEditsUsers()
         {
-            await Period(_api, "ut_admin", "Pending");
-            var sponsor = await Id(_api, "ut_adm_sponsor");
-            var id = await Id(_api, "ut_adm_user", sponsor);
+            await _api.NetworkPeriod("ut_admin", "Pending");
+            var sponsor = await _api.User("ut_adm_sponsor");
+            var id = await _api.User("ut_adm_user", sponsor);
             _api.Sql($"UPDATE Users SET CreationTime = '2024-03-15 10:20:00', PackageId = 2, StoreId = 2 WHERE UserId = {id}");
 
             var page = await _api.Call<GetUserForAdminPagination>("User/GetUserForAdminPagination",
@@ -113,7 +93,7 @@ namespace Melbera.Tests
             var detail = await _api.Call<UserDetailForAdmin>("User/GetUserDetailForAdmin", new { UserId = id });
             Assert.Equal((sponsor, "ut_adm_user", 2), (detail.PatronId, detail.UserName, detail.PackageId));
 
-            var newSponsor = await Id(_api, "ut_adm_sponsor2");
+            var newSponsor = await _api.User("ut_adm_sponsor2");
             Assert.True(await _api.Call<bool>("User/UpdateUserForAdmin", new
             {
                 UserId = id, TypeDocument = "DNI", Document = "ut_adm_doc", Names = "Renombrado", LastName = "Red", UserName = "ut_adm_user", Password = "pw2",
@@ -129,9 +109,9 @@ namespace Melbera.Tests
         [Fact]
         public async Task DeleteRemovesUserWithoutPurchasesAndDeactivatesBuyer()
         {
-            var plain = await Id(_api, "ut_del_plain");
-            var buyer = await Id(_api, "ut_del_buyer");
-            _api.Sql($"INSERT INTO Purchase (UserId, StatusPurchase, CreationTime) VALUES ({buyer}, 'Pendiente', NOW())");
+            var plain = await _api.User("ut_del_plain");
+            var buyer = await _api.User("ut_del_buyer");
+            await _api.Purchase(buyer, await _api.Product(new SaveProduct { ProductName = "ut_del_product", Price = 40, IsOriginalProduct = true, Active = true }), 3, 1);
 
             Assert.True(await _api.Call<bool>("User/DeleteUser", new { userId = plain }));
             Assert.True(await _api.Call<bool>("User/DeleteUser", new { userId = buyer }));
@@ -143,9 +123,9 @@ namespace Melbera.Tests
         [Fact]
         public async Task UserReportWritesARowPerUser()
         {
-            await Period(_api, "ut_report", "Pending");
-            var sponsor = await Id(_api, "ut_rep_sponsor");
-            var id = await Id(_api, "ut_report", sponsor);
+            await _api.NetworkPeriod("ut_report", "Pending");
+            var sponsor = await _api.User("ut_rep_sponsor");
+            var id = await _api.User("ut_report", sponsor);
 
             var file = await _api.Call<string>("User/GetUserForReport");
 

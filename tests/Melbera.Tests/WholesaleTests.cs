@@ -23,10 +23,10 @@ namespace Melbera.Tests
             var rules = await _api.Call<RulesWholesaleOrder>("TypePurchaseWholesale/GetRulesForWholesaleOrder", new { typePurchaseWholesaleId = 2 });
             Assert.Equal((0.3, 500.0), (rules.Discount, rules.MinimumAmount));
 
-            var (warehouseId, storeId, productId) = MakeStores("WS20 Pedido", 0);
+            var (warehouseId, storeId, productId) = await MakeStores("WS20 Pedido", 0);
             var saved = await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", Order(warehouseId, storeId, productId, 2, 4, 200, 140));
             Assert.Equal((true, "Successful purchase"), (saved.Status, saved.Message));
-            Assert.Equal("16", _api.Sql($"SELECT Quantity FROM StoreInventory WHERE StoreId = {warehouseId}"));
+            Assert.Equal("16", _api.Sql($"SELECT Quantity FROM StoreInventory WHERE StoreId = {warehouseId} AND ProductId = {productId}"));
 
             var order = Assert.Single((await History<Historical>(storeId)).OrderWholesaleHistoricals);
             Assert.Equal((200.0, 140.0, 4, "Pendiente", "Adicional", "Depósito"), (order.GrossAmount, order.NetAmount, order.Quantity, order.StatusPurchase, order.NameTypePurchase, order.TypePayment));
@@ -43,13 +43,13 @@ namespace Melbera.Tests
 
             Assert.True((await _api.Call<ResponseOrderWholesale>("OrderWholesale/DeleteOrderWholesale", new { wholesaleOrderId = order.WholesaleOrderId })).Status);
             Assert.Empty((await History<Historical>(storeId)).OrderWholesaleHistoricals);
-            Assert.Equal("20", _api.Sql($"SELECT Quantity FROM StoreInventory WHERE StoreId = {warehouseId}"));
+            Assert.Equal("20", _api.Sql($"SELECT Quantity FROM StoreInventory WHERE StoreId = {warehouseId} AND ProductId = {productId}"));
         }
 
         [Fact]
         public async Task OrderOverWarehouseStockIsRefused()
         {
-            var (warehouseId, storeId, productId) = MakeStores("WS20 Sin Stock", 0);
+            var (warehouseId, storeId, productId) = await MakeStores("WS20 Sin Stock", 0);
 
             var refused = await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", Order(warehouseId, storeId, productId, 2, 21, 1050, 735));
 
@@ -60,7 +60,7 @@ namespace Melbera.Tests
         [Fact]
         public async Task Type4OrderIsSplitOnlyOverTheAvailableAmount()
         {
-            var (warehouseId, storeId, productId) = MakeStores("WS20 Dividido", 200);
+            var (warehouseId, storeId, productId) = await MakeStores("WS20 Dividido", 200);
             Assert.True((await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", Order(warehouseId, storeId, productId, 4, 5, 500, 500))).Status);
 
             var orders = (await History<Historical>(storeId)).OrderWholesaleHistoricals.OrderBy(x => x.WholesaleOrderId).ToList();
@@ -68,7 +68,7 @@ namespace Melbera.Tests
             Assert.Equal(("Saldo Disponible", "Evaluación", "Saldo Disponible", 3, 300.0), (orders[0].NameTypePurchase, orders[0].StatusPurchase, orders[0].TypePayment, orders[0].Quantity, orders[0].NetAmount));
             Assert.Equal(("Adicional", "Pendiente", "Depósito", 2, 200.0), (orders[1].NameTypePurchase, orders[1].StatusPurchase, orders[1].TypePayment, orders[1].Quantity, orders[1].NetAmount));
 
-            (warehouseId, storeId, productId) = MakeStores("WS20 Entero", 1000);
+            (warehouseId, storeId, productId) = await MakeStores("WS20 Entero", 1000);
             Assert.True((await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", Order(warehouseId, storeId, productId, 4, 5, 500, 500))).Status);
 
             var order = Assert.Single((await History<Historical>(storeId)).OrderWholesaleHistoricals);
@@ -78,7 +78,7 @@ namespace Melbera.Tests
         [Fact]
         public async Task ApprovalAndShippingChangeTheStatuses()
         {
-            var (warehouseId, storeId, productId) = MakeStores("WS20 Aprobado", 0);
+            var (warehouseId, storeId, productId) = await MakeStores("WS20 Aprobado", 0);
             await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", Order(warehouseId, storeId, productId, 2, 1, 50, 35));
             var admin = new { number = 1, size = 10, storeName = "WS20 Aprobado Tienda", startDateString = _today, endDateString = _today };
 
@@ -96,9 +96,9 @@ namespace Melbera.Tests
         [Fact]
         public async Task CommissionIsRecalculatedThroughCommissionBL()
         {
-            var (_, storeId, _) = MakeStores("WS21 Recalculo", 0);
-            var periodId = int.Parse(_api.Sql("INSERT INTO CommissionPeriod (PeriodName, Status, StartDate, EndDate) VALUES ('WS21 Recalculo', 'Active', NOW() - INTERVAL 1 DAY, NOW() + INTERVAL 1 DAY); SELECT LAST_INSERT_ID()"));
-            _api.Sql($"INSERT INTO Purchase (StoreId, StatusPurchase, PointsWholesale, CreationTime) VALUES ({storeId}, 'Validada', 12.5, NOW()), ({storeId}, 'Validada', 7.5, NOW())");
+            var (_, storeId, productId) = await MakeStores("WS21 Recalculo", 0);
+            var periodId = await _api.CommissionPeriod("WS21 Recalculo", DateTime.Now.AddDays(-1), DateTime.Now.AddDays(1));
+            await Sales(storeId, productId, _today, 12.5, 7.5);
 
             Assert.True(await new CommissionBL().RecalculationCommissionWholesale(_api.Settings, new RequestCommissionPeriodId { CommissionPeriodId = periodId }));
             Assert.True(await new CommissionBL().RecalculationCommissionWholesale(_api.Settings, new RequestCommissionPeriodId { CommissionPeriodId = periodId }));
@@ -110,9 +110,10 @@ namespace Melbera.Tests
         [Fact]
         public async Task PeriodCommissionBecomesIncomeAndStoreWithdrawalIsReviewed()
         {
-            var (_, storeId, _) = MakeStores("WS21 Comision", 0);
-            var periodId = int.Parse(_api.Sql("INSERT INTO CommissionPeriod (PeriodName, Status) VALUES ('WS21 Periodo', 'Active'); SELECT LAST_INSERT_ID()"));
-            _api.Sql($"INSERT INTO CommissionWholesale (StoreId, CommissionPeriodId, Commission) VALUES ({storeId}, {periodId}, 80)");
+            var (_, storeId, productId) = await MakeStores("WS21 Comision", 0);
+            var periodId = await _api.CommissionPeriod("WS21 Periodo", DateTime.Today.AddDays(-30), DateTime.Today.AddDays(-1));
+            await Sales(storeId, productId, DateTime.Today.AddDays(-2).ToString("dd/MM/yyyy"), 80);
+            await _api.Call<bool>("UserCommission/RecalculationCommissionWholesale", new { commissionPeriodId = periodId });
 
             Assert.True(await _api.Call<bool>("CommissionWholesale/InsertComissionWholesaleTobeReceived", new { commissionPeriodId = periodId }));
             var income = Assert.Single((await _api.Call<GetMovementOfCommitteesWholesalePaginationForAdmin>("CommissionWholesale/GetMovementOfCommitteesWholesaleForAdmin", new { number = 1, size = 10, storeId, commissionPeriodId = periodId, typeOfMovement = "Ingreso" })).MovementOfCommitteesWholesaleForAdmin);
@@ -135,13 +136,24 @@ namespace Melbera.Tests
         }
 
         // Almacén con 20 u. (stock controlado) de un producto de 50 y una tienda mayorista con su saldo disponible
-        private (int warehouseId, int storeId, int productId) MakeStores(string name, double amount)
+        private async Task<(int warehouseId, int storeId, int productId)> MakeStores(string name, double amount)
         {
-            var warehouseId = int.Parse(_api.Sql($"INSERT INTO Store (StoreName, IsWarehouse) VALUES ('{name} Almacén', 1); SELECT LAST_INSERT_ID()"));
-            var storeId = int.Parse(_api.Sql($"INSERT INTO Store (StoreName) VALUES ('{name} Tienda'); SELECT LAST_INSERT_ID()"));
-            var productId = int.Parse(_api.Sql($"INSERT INTO Product (ProductName, ImageName, Price, Active) VALUES ('{name} Producto', 'ws20.png', 50, 1); SELECT LAST_INSERT_ID()"));
-            _api.Sql($"INSERT INTO StoreInventory (StoreId, ProductId, Quantity, FreeStock) VALUES ({warehouseId}, {productId}, 20, 1); INSERT INTO AvailableBalance (StoreId, Amount) VALUES ({storeId}, {amount})");
+            var warehouseId = await _api.Store(name + " Almacén", true);
+            var storeId = await _api.Store(name + " Tienda");
+            var productId = await _api.Product(new SaveProduct { ProductName = name + " Producto", ImageName = "ws20.png", Price = 50, IsOriginalProduct = true, Active = true });
+            await _api.Stock(warehouseId, productId, 20);
+            await _api.Balance(storeId, amount);
             return (warehouseId, storeId, productId);
+        }
+
+        // Ventas de la tienda que el administrador valida con su fecha y sus puntos mayoristas
+        private async Task Sales(int storeId, int productId, string date, params double[] pointsWholesale)
+        {
+            var buyer = await _api.User("ws21_buyer_" + storeId, package: 3);
+            foreach (var points in pointsWholesale)
+            {
+                await _api.UpdatePurchase(await _api.Purchase(buyer, productId, storeId: storeId), date, 20, 10, pointsWholesale: points, storeId: storeId);
+            }
         }
 
         private static object Order(int warehouseId, int storeId, int productId, int type, int quantity, double gross, double net) => new

@@ -6,18 +6,6 @@ namespace Welmetro.Entities
     public class PurchasesForAdmin
     {
         public string PurchaseId { get; set; }
-        public string UserId { get; set; }
-        public string Names { get; set; }
-        public string LastName { get; set; }
-        public double NetAmount { get; set; }
-        public double RealPoints { get; set; }
-        public double PromotionPoints { get; set; }
-        public string NameTypePurchase { get; set; }
-        public string StoreName { get; set; }
-        public string TypePayment { get; set; }
-        public string StatusPurchase { get; set; }
-        public string ShippingStatus { get; set; }
-        public string Voucher { get; set; }
         public string RegistrationDate
         {
             get
@@ -78,6 +66,18 @@ namespace Welmetro.Entities
 
             }
         }
+        public string UserId { get; set; }
+        public string Names { get; set; }
+        public string LastName { get; set; }
+        public double NetAmount { get; set; }
+        public double RealPoints { get; set; }
+        public double PromotionPoints { get; set; }
+        public string NameTypePurchase { get; set; }
+        public string StoreName { get; set; }
+        public string TypePayment { get; set; }
+        public string StatusPurchase { get; set; }
+        public string ShippingStatus { get; set; }
+        public string Voucher { get; set; }
 
         public DateTime CreationDateTime { get; set; }
         public DateTime PaymentDateTime { get; set; }

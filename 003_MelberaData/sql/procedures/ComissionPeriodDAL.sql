@@ -76,8 +76,13 @@ DELIMITER //
 CREATE PROCEDURE usp_CreateCommissionPeriod(IN PeriodName VARCHAR(100), IN StartDate DATETIME, IN EndDate DATETIME, IN Status VARCHAR(20),
   IN CreationTime DATETIME, IN CreationUser INT, IN NetworkPeriodId INT)
 BEGIN
+  DECLARE NewId INT;
   INSERT INTO CommissionPeriod (PeriodName, NetworkPeriodId, StartDate, EndDate, Status, CreationTime, CreationUser)
   VALUES (PeriodName, NetworkPeriodId, StartDate, EndDate, Status, CreationTime, CreationUser);
+  SET NewId = LAST_INSERT_ID();
+  -- Cada socio de la red lleva su fila de comisión en el periodo nuevo
+  INSERT INTO UserCommission (UserId, CommissionPeriodId, CreationTime, LastModifierTime, CreationUser, LastModifierUser)
+  SELECT DISTINCT un.UserId, NewId, CreationTime, CreationTime, CreationUser, CreationUser FROM UserNetwork un;
 END //
 DELIMITER ;
 

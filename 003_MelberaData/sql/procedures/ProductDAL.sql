@@ -87,13 +87,17 @@ CREATE PROCEDURE usp_SaveProduct(IN Active TINYINT(1), IN WholesaleVisualisable 
     IN LastModifierTime DATETIME, IN CreationUser INT, IN LastModifierUser INT, IN PromotionPrice TINYINT(1), IN PromotionPoints TINYINT(1),
     IN CodeGalletix VARCHAR(50), IN PointsWholesale DECIMAL(18,2))
 BEGIN
+    DECLARE NewId INT;
     INSERT INTO Product (Active, WholesaleVisualisable, ProductName, Description, ImageName, Price, Category, ActivationPoints, NetworkPoints,
         Discount, IsOriginalProduct, IdOriginalProduct, Multipack, CreationTime, LastModifierTime, CreationUser, LastModifierUser,
         PromotionPrice, PromotionPoints, CodeGalletix, PointsWholesale)
     VALUES (Active, WholesaleVisualisable, ProductName, Description, ImageName, Price, Category, ActivationPoints, NetworkPoints,
         Discount, IsOriginalProduct, IdOriginalProduct, Multipack, CreationTime, LastModifierTime, CreationUser, LastModifierUser,
         PromotionPrice, PromotionPoints, CodeGalletix, PointsWholesale);
-    SELECT LAST_INSERT_ID() AS ProductId;
+    SET NewId = LAST_INSERT_ID();
+    -- El producto nuevo entra al inventario de cada tienda (cantidad 0)
+    INSERT INTO StoreInventory (StoreId, ProductId) SELECT s.StoreId, NewId FROM Store s;
+    SELECT NewId AS ProductId;
 END //
 DELIMITER ;
 
@@ -216,10 +220,3 @@ BEGIN
 END //
 DELIMITER ;
 
-DROP PROCEDURE IF EXISTS usp_GetPointsWholesaleByProducts;
-DELIMITER //
-CREATE PROCEDURE usp_GetPointsWholesaleByProducts(IN ListID TEXT)
-BEGIN
-    SELECT p.ProductId, p.PointsWholesale FROM Product p WHERE FIND_IN_SET(p.ProductId, ListID);
-END //
-DELIMITER ;

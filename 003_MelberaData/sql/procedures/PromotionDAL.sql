@@ -24,14 +24,6 @@ BEGIN
 END //
 DELIMITER ;
 
-DROP PROCEDURE IF EXISTS usp_GetProductsExcludedPromotion45;
-DELIMITER //
-CREATE PROCEDURE usp_GetProductsExcludedPromotion45()
-BEGIN
-    SELECT pp.ProductId FROM PromotionProduct pp WHERE pp.TypePromotion = 'Exclude45';
-END //
-DELIMITER ;
-
 -- Productos yapa que el usuario ya llevó mientras corre la promoción
 DROP PROCEDURE IF EXISTS usp_GetQuantityProductsPromotionAmountByUser;
 DELIMITER //
@@ -43,14 +35,6 @@ BEGIN
     INNER JOIN PurchaseDetail d ON d.PurchaseId = p.PurchaseId
     WHERE a.PromotionAmountId = PromotionAmountId
       AND d.ProductId IN (SELECT pp.ProductId FROM PromotionProduct pp WHERE pp.TypePromotion = 'Include45');
-END //
-DELIMITER ;
-
-DROP PROCEDURE IF EXISTS usp_GetNumberPromotional45PointsUsed;
-DELIMITER //
-CREATE PROCEDURE usp_GetNumberPromotional45PointsUsed(IN PromotionAmountId INT, IN UserId INT)
-BEGIN
-    CALL usp_GetQuantityProductsPromotionAmountByUser(PromotionAmountId, UserId);
 END //
 DELIMITER ;
 

@@ -19,8 +19,23 @@ DELIMITER //
 CREATE PROCEDURE usp_SavePurchaseDetail(IN PurchaseId INT, IN ProductId INT, IN Quantity INT, IN SubtotalPoints DECIMAL(18,2),
     IN SubtotalGrossAmount DECIMAL(18,2), IN SubtotalPointsNetwork DECIMAL(18,2), IN SubtotalNetAmount DECIMAL(18,2), IN SubtotalPointsWholesale DECIMAL(18,2))
 BEGIN
+    DECLARE Done INT DEFAULT 0;
+    DECLARE StockProductId, Units INT;
+    -- Unidades que salen del stock: el producto original por su cantidad; un pack, cada producto original por cantidad x unidades del pack
+    DECLARE Stock CURSOR FOR
+        SELECT IF(pr.IsOriginalProduct, pr.ProductId, pp.OriginalProductId), Quantity * IFNULL(pp.Quantity, 1)
+        FROM Product pr LEFT JOIN ProductPackage pp ON pp.ProductId = pr.ProductId AND NOT pr.IsOriginalProduct
+        WHERE pr.ProductId = ProductId;
+    DECLARE CONTINUE HANDLER FOR NOT FOUND SET Done = 1;
     INSERT INTO PurchaseDetail (PurchaseId, ProductId, Quantity, SubtotalPoints, SubtotalGrossAmount, SubtotalPointsNetwork, SubtotalNetAmount, SubtotalPointsWholesale)
     VALUES (PurchaseId, ProductId, Quantity, SubtotalPoints, SubtotalGrossAmount, SubtotalPointsNetwork, SubtotalNetAmount, SubtotalPointsWholesale);
+    OPEN Stock;
+    discount: LOOP
+        FETCH Stock INTO StockProductId, Units;
+        IF Done THEN LEAVE discount; END IF;
+        CALL usp_StockDiscount(StockProductId, Units, (SELECT p.StoreId FROM Purchase p WHERE p.PurchaseId = PurchaseId));
+    END LOOP;
+    CLOSE Stock;
     SELECT 'OK' AS Message;
 END //
 DELIMITER ;
@@ -79,6 +94,14 @@ DROP PROCEDURE IF EXISTS usp_DeletePurchase;
 DELIMITER //
 CREATE PROCEDURE usp_DeletePurchase(IN PurchaseId INT)
 BEGIN
+    -- Devuelve a la tienda las unidades que la compra sacó de su stock (los packs, en sus productos originales)
+    UPDATE StoreInventory si
+    INNER JOIN Purchase p ON p.PurchaseId = PurchaseId AND p.StoreId = si.StoreId
+    INNER JOIN (SELECT IF(pr.IsOriginalProduct, pr.ProductId, pp.OriginalProductId) AS StockProductId, SUM(d.Quantity * IFNULL(pp.Quantity, 1)) AS Units
+                FROM PurchaseDetail d INNER JOIN Product pr ON pr.ProductId = d.ProductId
+                LEFT JOIN ProductPackage pp ON pp.ProductId = pr.ProductId AND NOT pr.IsOriginalProduct
+                WHERE d.PurchaseId = PurchaseId GROUP BY StockProductId) x ON x.StockProductId = si.ProductId
+    SET si.Quantity = si.Quantity + x.Units;
     DELETE FROM PurchaseDetail WHERE PurchaseDetail.PurchaseId = PurchaseId;
     DELETE FROM Purchase WHERE Purchase.PurchaseId = PurchaseId;
 END //
@@ -197,14 +220,6 @@ BEGIN
 END //
 DELIMITER ;
 
-DROP PROCEDURE IF EXISTS usp_SaveLog;
-DELIMITER //
-CREATE PROCEDURE usp_SaveLog(IN MessageLog TEXT)
-BEGIN
-    INSERT INTO ApplicationLog (TypeLog, Message, CreationTime) VALUES (1, MessageLog, NOW());
-END //
-DELIMITER ;
-
 DROP PROCEDURE IF EXISTS usp_GetPurchasesForReport;
 DELIMITER //
 CREATE PROCEDURE usp_GetPurchasesForReport(IN PurchaseId INT, IN UserId INT, IN Names VARCHAR(200), IN StartDate DATETIME, IN EndDate DATETIME)
@@ -242,20 +257,6 @@ BEGIN
 END //
 DELIMITER ;
 
-DROP PROCEDURE IF EXISTS usp_GetInformationForDepositMail;
-DELIMITER //
-CREATE PROCEDURE usp_GetInformationForDepositMail(IN PurchaseId INT)
-BEGIN
-    SELECT CONCAT(u.Names, ' ', u.LastName) AS Names, s.StoreName, p.NetAmount, p.TypePayment, u.Document, t.NameTypePurchase,
-        p.TypeDocumentReceipt, p.Receipt, p.CreationTime
-    FROM Purchase p
-    INNER JOIN Users u ON u.UserId = p.UserId
-    LEFT JOIN Store s ON s.StoreId = p.StoreId
-    LEFT JOIN TypePurchase t ON t.TypePurchaseId = p.TypePurchaseId
-    WHERE p.PurchaseId = PurchaseId;
-END //
-DELIMITER ;
-
 -- Compras validadas dentro de las fechas del periodo de comisión
 DROP PROCEDURE IF EXISTS usp_PurchasesForPatronBonus;
 DELIMITER //
@@ -272,10 +273,7 @@ DROP PROCEDURE IF EXISTS usp_PurchasesForRetirementBonus;
 DELIMITER //
 CREATE PROCEDURE usp_PurchasesForRetirementBonus(IN CommissionPeriodId INT)
 BEGIN
-    SELECT p.UserId, p.RealPoints, p.PromotionPoints
-    FROM Purchase p
-    INNER JOIN CommissionPeriod c ON c.CommissionPeriodId = CommissionPeriodId
-    WHERE p.StatusPurchase = 'Validada' AND p.CreationTime >= c.StartDate AND p.CreationTime <= c.EndDate;
+    CALL usp_PurchasesForPatronBonus(CommissionPeriodId);
 END //
 DELIMITER ;
 
@@ -287,7 +285,7 @@ BEGIN
 END //
 DELIMITER ;
 
--- UserId y PurchaseId llegan en la lista pero se filtra como su conteo
+-- El conteo no recibe UserId ni PurchaseId: filtra solo por fechas, tienda y nombres
 DROP PROCEDURE IF EXISTS usp_GetCountPurchasesByWholesale;
 DELIMITER //
 CREATE PROCEDURE usp_GetCountPurchasesByWholesale(IN StartDate DATETIME, IN EndDate DATETIME, IN StoreId INT, IN Names VARCHAR(200))
@@ -311,6 +309,7 @@ BEGIN
     INNER JOIN Users u ON u.UserId = p.UserId
     LEFT JOIN TypePurchase t ON t.TypePurchaseId = p.TypePurchaseId
     WHERE p.StoreId = StoreId AND (IFNULL(Names, '') = '' OR CONCAT(u.Names, ' ', u.LastName) LIKE CONCAT('%', Names, '%'))
+      AND (IFNULL(PurchaseId, 0) = 0 OR p.PurchaseId = PurchaseId) AND (IFNULL(UserId, 0) = 0 OR p.UserId = UserId)
       AND p.CreationTime >= StartDate AND p.CreationTime < EndDate + INTERVAL 1 DAY
     ORDER BY p.PurchaseId DESC
     LIMIT Size OFFSET Skip;

@@ -80,8 +80,15 @@ CREATE PROCEDURE usp_SaveStore(IN StoreName VARCHAR(200), IN Address VARCHAR(300
     IN Longitude DECIMAL(10,6), IN Phone VARCHAR(50), IN Mail VARCHAR(200), IN CreationTime DATETIME, IN CreationUser INT,
     IN OrderList INT, IN Active TINYINT(1), IN IsWarehouse TINYINT(1))
 BEGIN
+    DECLARE NewId INT;
     INSERT INTO Store (StoreName, Address, Reference, Latitude, Longitude, Phone, Mail, CreationTime, CreationUser, OrderList, Active, IsWarehouse)
     VALUES (StoreName, Address, Reference, Latitude, Longitude, Phone, Mail, CreationTime, CreationUser, OrderList, Active, IsWarehouse);
+    SET NewId = LAST_INSERT_ID();
+    -- La tienda nueva lleva una fila de inventario por producto y, si no es almacén, su saldo disponible
+    INSERT INTO StoreInventory (StoreId, ProductId) SELECT NewId, p.ProductId FROM Product p;
+    IF NOT IsWarehouse THEN
+        INSERT INTO AvailableBalance (StoreId, Amount) VALUES (NewId, 0);
+    END IF;
 END //
 DELIMITER ;
 

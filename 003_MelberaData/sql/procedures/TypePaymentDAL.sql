@@ -10,6 +10,6 @@ DROP PROCEDURE IF EXISTS usp_GetTypeOfPaymentForEditPurchase;
 DELIMITER //
 CREATE PROCEDURE usp_GetTypeOfPaymentForEditPurchase()
 BEGIN
-    SELECT t.TypePaymentId, t.NameTypePayment FROM TypePayment t ORDER BY t.TypePaymentId;
+    CALL uspGetTypeOfPayment();
 END //
 DELIMITER ;

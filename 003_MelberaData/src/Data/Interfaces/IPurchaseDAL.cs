@@ -1,6 +1,5 @@
 using Welmetro.Entities;
 using Welmetro.Entities.Request;
-using System.Globalization;
 
 namespace Welmetro.Data.Interfaces
 {
