@@ -68,6 +68,11 @@ CREATE TABLE Product (
 -- Contenido de un pack: ProductId (pack) lleva Quantity de OriginalProductId
 CREATE TABLE ProductPackage (ProductPackageId INT AUTO_INCREMENT PRIMARY KEY, ProductId INT, OriginalProductId INT, Quantity INT DEFAULT 0);
 
+-- Unidades de stock que mueve una unidad de cada producto: el original, una de sí mismo; un pack, cada producto original por su cantidad
+CREATE VIEW ProductStockUnits AS
+SELECT pr.ProductId, IF(pr.IsOriginalProduct, pr.ProductId, pp.OriginalProductId) AS StockProductId, IFNULL(pp.Quantity, 1) AS Units
+FROM Product pr LEFT JOIN ProductPackage pp ON pp.ProductId = pr.ProductId AND NOT pr.IsOriginalProduct;
+
 CREATE TABLE Store (
     StoreId INT AUTO_INCREMENT PRIMARY KEY, StoreName VARCHAR(200), Address VARCHAR(300), Reference VARCHAR(300),
     Latitude DECIMAL(10,6) DEFAULT 0, Longitude DECIMAL(10,6) DEFAULT 0, Phone VARCHAR(50), Mail VARCHAR(200), OrderList INT DEFAULT 0,

@@ -22,10 +22,7 @@ BEGIN
     DECLARE Done INT DEFAULT 0;
     DECLARE StockProductId, Units INT;
     -- Unidades que salen del stock: el producto original por su cantidad; un pack, cada producto original por cantidad x unidades del pack
-    DECLARE Stock CURSOR FOR
-        SELECT IF(pr.IsOriginalProduct, pr.ProductId, pp.OriginalProductId), Quantity * IFNULL(pp.Quantity, 1)
-        FROM Product pr LEFT JOIN ProductPackage pp ON pp.ProductId = pr.ProductId AND NOT pr.IsOriginalProduct
-        WHERE pr.ProductId = ProductId;
+    DECLARE Stock CURSOR FOR SELECT su.StockProductId, Quantity * su.Units FROM ProductStockUnits su WHERE su.ProductId = ProductId;
     DECLARE CONTINUE HANDLER FOR NOT FOUND SET Done = 1;
     INSERT INTO PurchaseDetail (PurchaseId, ProductId, Quantity, SubtotalPoints, SubtotalGrossAmount, SubtotalPointsNetwork, SubtotalNetAmount, SubtotalPointsWholesale)
     VALUES (PurchaseId, ProductId, Quantity, SubtotalPoints, SubtotalGrossAmount, SubtotalPointsNetwork, SubtotalNetAmount, SubtotalPointsWholesale);
@@ -97,10 +94,9 @@ BEGIN
     -- Devuelve a la tienda las unidades que la compra sacó de su stock (los packs, en sus productos originales)
     UPDATE StoreInventory si
     INNER JOIN Purchase p ON p.PurchaseId = PurchaseId AND p.StoreId = si.StoreId
-    INNER JOIN (SELECT IF(pr.IsOriginalProduct, pr.ProductId, pp.OriginalProductId) AS StockProductId, SUM(d.Quantity * IFNULL(pp.Quantity, 1)) AS Units
-                FROM PurchaseDetail d INNER JOIN Product pr ON pr.ProductId = d.ProductId
-                LEFT JOIN ProductPackage pp ON pp.ProductId = pr.ProductId AND NOT pr.IsOriginalProduct
-                WHERE d.PurchaseId = PurchaseId GROUP BY StockProductId) x ON x.StockProductId = si.ProductId
+    INNER JOIN (SELECT su.StockProductId, SUM(d.Quantity * su.Units) AS Units
+                FROM PurchaseDetail d INNER JOIN ProductStockUnits su ON su.ProductId = d.ProductId
+                WHERE d.PurchaseId = PurchaseId GROUP BY su.StockProductId) x ON x.StockProductId = si.ProductId
     SET si.Quantity = si.Quantity + x.Units;
     DELETE FROM PurchaseDetail WHERE PurchaseDetail.PurchaseId = PurchaseId;
     DELETE FROM Purchase WHERE Purchase.PurchaseId = PurchaseId;
