@@ -115,6 +115,17 @@ namespace Melbera.Tests
         public Task<bool> Balance(int storeId, double increase) =>
             Call<bool>("AvailableBalance/UpdateAvailableBalance", new { storeId, increase, LastModifierTime = DateTime.Now });
 
+        // El administrador fija los bonos de la fila de comisión que el periodo le dio al socio; devuelve su id
+        public async Task<int> Commission(int user, int period, double patronBonus, double retirementBonus, double rtiBonus, double extraBonus)
+        {
+            var commissionId = int.Parse(Sql($"SELECT CommissionId FROM UserCommission WHERE UserId = {user} AND CommissionPeriodId = {period}"));
+            await Call<bool>("UserCommission/UpdateCommissionUserByCommissionId", new RequestUpdateCommissionByCommissionId
+            {
+                CommissionId = commissionId, PatronBonus = patronBonus, RetirementBonus = retirementBonus, RtiBonus = rtiBonus, ExtraBonus = extraBonus
+            });
+            return commissionId;
+        }
+
         // Compra de un producto a 40 (20 puntos reales, 10 de red) en la tienda dada; devuelve su id
         public async Task<int> Purchase(int userId, int productId, int quantity = 1, int typePurchaseId = 4, int storeId = 2)
         {

@@ -19,16 +19,6 @@ namespace Melbera.Tests
             _api = api;
         }
 
-        // El administrador fija los bonos de la fila de comisión que el periodo le dio al socio
-        private async Task<int> Commission(int user, int period, double patronBonus, double retirementBonus, double rtiBonus, double extraBonus)
-        {
-            var commissionId = int.Parse(_api.Sql($"SELECT CommissionId FROM UserCommission WHERE UserId = {user} AND CommissionPeriodId = {period}"));
-            await new CommissionBL().UpdateCommissionUserByCommissionId(_api.Settings, new RequestUpdateCommissionByCommissionId
-            {
-                CommissionId = commissionId, PatronBonus = patronBonus, RetirementBonus = retirementBonus, RtiBonus = rtiBonus, ExtraBonus = extraBonus
-            });
-            return commissionId;
-        }
 
         [Fact]
         public async Task CommissionPeriodIsCreatedPagedDetailedAndUpdated()
@@ -88,7 +78,7 @@ namespace Melbera.Tests
             await _api.NetworkPeriod("cm28 Red", "Inactive");
             var user = await _api.User("cm28");
             var period = await _api.CommissionPeriod("cm28 Periodo", new DateTime(2004, 1, 1), new DateTime(2004, 1, 31));
-            var commission = await Commission(user, period, 60, 20, 5, 15);
+            var commission = await _api.Commission(user, period, 60, 20, 5, 15);
             await _api.Call<bool>("MovementOfCommittees/SaveMovementOfCommitteesForAdmin", new { userId = user, concept = "cm28 Comisión", amount = 70 });
             await _api.Call<bool>("MovementOfCommittees/SaveMovementOfCommittees", new { userId = user, concept = "Retiro", amount = 25 });
 
@@ -150,7 +140,7 @@ namespace Melbera.Tests
             var user = await _api.User("cm30", package: 1);
             _api.Sql($"UPDATE UserNetwork SET RealPoints = 120, PromotionPoints = 800 WHERE UserId = {user} AND NetworkPeriodId = {network}");
             var period = await _api.CommissionPeriod("cm30 Periodo", new DateTime(2005, 1, 1), new DateTime(2005, 1, 31), network);
-            await Commission(user, period, 30, 10, 5, 2.5);
+            await _api.Commission(user, period, 30, 10, 5, 2.5);
             var bl = new CommissionBL();
             var request = new RequestCommissionPeriodId { CommissionPeriodId = period };
 

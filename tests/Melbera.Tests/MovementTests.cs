@@ -27,11 +27,8 @@ namespace Melbera.Tests
                 users.Add(await _api.User($"mv31-{i}"));
             }
             var period = await _api.CommissionPeriod("mv31 Periodo", new DateTime(2006, 1, 1), new DateTime(2006, 1, 31));
-            foreach (var (user, patronBonus, extraBonus) in new[] { (users[0], 50, 10), (users[1], 30, 0) })
-            {
-                var commissionId = int.Parse(_api.Sql($"SELECT CommissionId FROM UserCommission WHERE UserId = {user} AND CommissionPeriodId = {period}"));
-                await new CommissionBL().UpdateCommissionUserByCommissionId(_api.Settings, new RequestUpdateCommissionByCommissionId { CommissionId = commissionId, PatronBonus = patronBonus, ExtraBonus = extraBonus });
-            }
+            await _api.Commission(users[0], period, 50, 0, 0, 10);
+            await _api.Commission(users[1], period, 30, 0, 0, 0);
             var bl = new MovementOfCommitteesBL();
 
             for (var i = 0; i < 2; i++)

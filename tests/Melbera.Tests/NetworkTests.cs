@@ -151,11 +151,8 @@ namespace Melbera.Tests
             var previous = await _api.CommissionPeriod("nt_index_previous", DateTime.Now.AddDays(-60), DateTime.Now.AddDays(-30));
             _api.Sql($"UPDATE UserNetwork SET RealPoints = 120, PromotionPoints = 300, RangeId = 2 WHERE UserId = {id} AND NetworkPeriodId = {period}");
             // El administrador fija su comisión: 30 en el periodo activo y 50 en el anterior
-            foreach (var (commissionPeriod, bonus) in new[] { (active, 30), (previous, 50) })
-            {
-                var commissionId = _api.Sql($"SELECT CommissionId FROM UserCommission WHERE UserId = {id} AND CommissionPeriodId = {commissionPeriod}");
-                await _api.Call<bool>("UserCommission/UpdateCommissionUserByCommissionId", new { CommissionId = int.Parse(commissionId), ExtraBonus = bonus });
-            }
+            await _api.Commission(id, active, 0, 0, 0, 30);
+            await _api.Commission(id, previous, 0, 0, 0, 50);
 
             var data = await _api.Call<IndexData>("IndexData/GetIndexData", new { UserId = id });
 
