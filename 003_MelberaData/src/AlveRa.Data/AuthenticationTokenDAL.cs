@@ -22,6 +22,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
+                throw;
             }
 
             return lAuthenticationToken;

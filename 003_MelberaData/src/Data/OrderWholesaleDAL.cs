@@ -44,6 +44,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
             return Id;
         }
@@ -70,6 +71,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         #endregion Save
@@ -95,6 +97,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
             return Result;
         }
@@ -120,6 +123,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
             return Result;
         }
@@ -241,6 +245,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         #endregion DeleteOrderWholesale
@@ -263,6 +268,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         public void SavePaymentDepositWholesale(PaymentDepositoWholesale request)
@@ -290,6 +296,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         public void ApproveShippingStatus(RequestOrderWholesaleId request)
@@ -309,6 +316,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         #endregion Approve

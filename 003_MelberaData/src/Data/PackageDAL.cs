@@ -30,6 +30,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
             return Discount;
         }

@@ -221,6 +221,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
             return response;
 
@@ -260,6 +261,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -280,6 +282,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
             return response;
         }
@@ -386,6 +389,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -404,6 +408,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 

@@ -112,6 +112,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
             return data;
         }
@@ -279,6 +280,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -310,6 +312,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -331,6 +334,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 

@@ -178,7 +178,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
             return result;
@@ -224,6 +224,7 @@ namespace Welmetro.Data
                                       commandType: CommandType.StoredProcedure);
             } catch (Exception ex) 
             {
+                throw;
             }
         }
 
@@ -243,6 +244,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 

@@ -43,7 +43,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
-
+                throw;
             }
 
 

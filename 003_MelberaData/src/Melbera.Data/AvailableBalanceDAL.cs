@@ -67,6 +67,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
+                throw;
             }
         }
     }

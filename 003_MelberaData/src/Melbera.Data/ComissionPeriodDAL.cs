@@ -95,6 +95,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
+                throw;
             }
         }
 
@@ -159,6 +160,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
+                throw;
             }
         }
 
@@ -183,6 +185,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
+                throw;
             }
         }
 
@@ -217,6 +220,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
+                throw;
             }
             return commissionPeriod;
         }

@@ -61,6 +61,7 @@ namespace Welmetro.Data {
                 parameters.Add("@LastModifierUser", saveData.LastModifierUser);
                 _ = connection.Execute("[dbo].[usp_SaveMovementOfCommitteesWholesale]", parameters, commandTimeout: 0, commandType: CommandType.StoredProcedure);
             } catch (Exception) {
+                throw;
             }
         }
         public int GetCountMovementOfCommitteesWholesaleForUser(RequestMovementOfCommitteesWholesaleForUser request) {
@@ -136,7 +137,7 @@ namespace Welmetro.Data {
                 parameters.Add("@LastModifierUser", saveData.LastModifierUser);
                 _ = connection.Execute("[dbo].[usp_SaveMovementOfCommitteesWholesaleForAdmin]", parameters, commandTimeout: 0, commandType: CommandType.StoredProcedure);
             } catch (Exception) {
-
+                throw;
             }
         }
         public void UpdateMovementOfCommitteesWholesaleForAdmin(UpdateMovementOfCommitteesWholesaleByAdmin saveData) {
@@ -155,7 +156,7 @@ namespace Welmetro.Data {
                 parameters.Add("@LastModifierUser", saveData.LastModifierUser);
                 _ = connection.Execute("[dbo].[usp_UpdateMovementOfCommitteesWholesaleForAdmin]", parameters, commandTimeout: 0, commandType: CommandType.StoredProcedure);
             } catch (Exception) {
-
+                throw;
             }
         }
         public void CleanMovementOfCommitteesWholesaleForAdmin(int commissionPeriodId) {
@@ -165,7 +166,7 @@ namespace Welmetro.Data {
                 parameters.Add("@CommissionPeriodId", commissionPeriodId);
                 _ = connection.Execute("[dbo].[usp_CleanMovementOfCommitteesWholesaleForAdmin]", parameters, commandTimeout: 0, commandType: CommandType.StoredProcedure);
             } catch (Exception) {
-
+                throw;
             }
         }
         public DetailMovementOfCommitteesWholesale GetDetailMovementOfCommitteesWholesale(RequestMovementOfCommitteesWholesaleId request) {
@@ -199,6 +200,7 @@ namespace Welmetro.Data {
                 parameters.Add("@Commission", amount);
                 _ = connection.Execute("[dbo].[usp_SaveCommissionWholesale]", parameters, commandTimeout: 0, commandType: CommandType.StoredProcedure);
             } catch (Exception) {
+                throw;
             }
         }
 

@@ -24,7 +24,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
             return detail;
         }

@@ -132,6 +132,7 @@ namespace Welmetro.Data
             }
             catch (System.Exception ex)
             {
+                throw;
             }
         }
 
@@ -155,6 +156,7 @@ namespace Welmetro.Data
             }
             catch (System.Exception ex)
             {
+                throw;
             }
         }
 
@@ -172,6 +174,7 @@ namespace Welmetro.Data
             }
             catch (System.Exception ex)
             {
+                throw;
             }
         }
 

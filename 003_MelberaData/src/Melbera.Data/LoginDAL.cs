@@ -27,6 +27,7 @@ namespace Welmetro.Data
             }
             catch (System.Exception ex)
             {
+                throw;
             }
             return response;
         }
@@ -47,6 +48,7 @@ namespace Welmetro.Data
             }
             catch (System.Exception ex)
             {
+                throw;
             }
             return response;
         }

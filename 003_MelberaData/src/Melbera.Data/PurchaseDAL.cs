@@ -61,6 +61,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
             return id;
         }
@@ -93,6 +94,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
             return message;
 
@@ -228,6 +230,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
 
         }
@@ -254,6 +257,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         #endregion
@@ -426,6 +430,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         public DataForRecalculationPoints GetDataForRecalculationPoints(int purchaseId)
@@ -749,6 +754,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         public DetailForIndividualRecalculation GetDetailForIndividualRecalculation(int purchaseId)
@@ -790,6 +796,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         #endregion

@@ -112,7 +112,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
@@ -205,7 +205,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
@@ -235,7 +235,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
     }

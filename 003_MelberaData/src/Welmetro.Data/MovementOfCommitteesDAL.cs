@@ -74,6 +74,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -139,6 +140,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -162,6 +164,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -176,6 +179,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
+                throw;
             }
         }
 

@@ -79,7 +79,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
             return networkPeriod;
         }
@@ -119,7 +119,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
@@ -142,7 +142,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 

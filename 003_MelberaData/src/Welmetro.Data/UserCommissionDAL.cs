@@ -35,7 +35,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         public double GetHistoricalCommissionByUser(int userId)
@@ -142,7 +142,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         public List<UserNetworkForPatronBonus> GetUserNetworkForPatronBonus(int userId, int commissionPeriodId)
@@ -186,7 +186,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
@@ -203,7 +203,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         public List<UserNetworkForRetirementBonus> GetUserNetworkForRetirementBonus(int userId, int commissionPeriodId)
@@ -250,7 +250,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         public void CleanRTIBonusByPeriod(int commissionId)
@@ -266,7 +266,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         public void UpdateRTIBonusByPeriod(int commissionId)
@@ -282,7 +282,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
         public int CountCommissionForAdmin(RequestUserCommissionForAdmin request)
@@ -417,6 +417,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
+                throw;
             }
         }
         public List<UsersWithComission> GetUsersWithComission(int commissionPeriodId)
@@ -449,7 +450,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
-
+                throw;
             }
         }
 
@@ -500,6 +501,7 @@ namespace Welmetro.Data
             }
             catch (Exception)
             {
+                throw;
             }
         }
         public double GetPatronBonusCommissionByPatronId(int userId, int commissionPeriodId)

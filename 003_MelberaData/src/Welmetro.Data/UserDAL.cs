@@ -54,7 +54,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
-                
+                throw;
             }
             return userId;
         }
@@ -121,7 +121,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
-                
+                throw;
             }
         }
 
@@ -144,7 +144,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
-                
+                throw;
             }
             return response;
         }
@@ -165,7 +165,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
-                
+                throw;
             }
         }
         #endregion UPDATE FOR USER
@@ -279,7 +279,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
-                
+                throw;
             }
         }
         public List<PatronDropDown> GetDropDownPatrons(RequestGetDropDownPatron requestPatron)
@@ -316,7 +316,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
-                
+                throw;
             }
         }
         public void DeleteUser(RequestDeleteUser requestDelete)
@@ -333,7 +333,7 @@ namespace Welmetro.Data
             }
             catch (Exception e)
             {
-                
+                throw;
             }
         }
         public List<UserForAdmin> GetUserForReport()

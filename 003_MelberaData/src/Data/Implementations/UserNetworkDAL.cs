@@ -38,6 +38,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
         #endregion
@@ -165,6 +166,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -186,6 +188,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -209,6 +212,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -231,6 +235,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -253,6 +258,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -275,6 +281,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -293,6 +300,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
@@ -382,6 +390,7 @@ namespace Welmetro.Data
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 
