@@ -28,7 +28,6 @@ foreach (var folder in new[] { "ReportPurchases", "ReportDetailPurchases", "Repo
 {
     Directory.CreateDirectory(Path.Combine(staticFiles, folder));
 }
-app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(staticFiles), RequestPath = "/StaticFiles" });
 
 // Solo pasan las peticiones cuyo token Bearer está en la lista de AuthenticationTokenDAL
 app.Use(async (context, next) =>
@@ -42,6 +41,8 @@ app.Use(async (context, next) =>
     }
     await next();
 });
+// Los reportes y los comprobantes se sirven solo tras el token
+app.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(staticFiles), RequestPath = "/StaticFiles" });
 
 app.MapPost("/api/Login/ValidateLogin", (RequestLogin request, LoginManager manager) =>
     new ResponseModel<Login> { data = manager.ValidateLogin(request.userId, request.password) });

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http.Headers;
 using GalletixApi.Entities;
 using NPOI.XSSF.UserModel;
 using Welmetro.Entities;
@@ -97,10 +99,11 @@ namespace Melbera.Tests
             Assert.True(await _api.Call<bool>("User/UpdateUserForAdmin", new
             {
                 UserId = id, TypeDocument = "DNI", Document = "ut_adm_doc", Names = "Renombrado", LastName = "Red", UserName = "ut_adm_user", Password = "pw2",
-                Mail = "ut_adm@test.example", AccountStatus = "Active", BirthDate = "01/02/1985", StoreId = 2, PackageId = 3, PatronId = newSponsor, BankAccount = "123"
+                Mail = "ut_adm@test.example", AccountStatus = "Active", BirthDate = "01/02/1985", StoreId = 2, PackageId = 3, PatronId = newSponsor, BankAccount = "123", InterbankAccount = "00212300"
             }));
             detail = await _api.Call<UserDetailForAdmin>("User/GetUserDetailForAdmin", new { UserId = id });
             Assert.Equal(("Renombrado", "Active", new DateTime(1985, 2, 1), 3, newSponsor), (detail.Names, detail.AccountStatus, detail.BirthDateTime, detail.PackageId, detail.PatronId));
+            Assert.Equal(("123", "00212300"), (detail.BankAccount, detail.InterbankAccount));
 
             var patrons = await _api.Call<List<PatronDropDown>>("User/GetDropDownPatrons", new { NamePatron = "ut_adm_sponsor" });
             Assert.Equal(new[] { sponsor, newSponsor }, patrons.Select(x => x.PatronId).Order());
@@ -134,6 +137,13 @@ namespace Melbera.Tests
             var row = Enumerable.Range(1, sheet.LastRowNum).Select(sheet.GetRow).Single(x => x.GetCell(0).NumericCellValue == id);
             Assert.Equal(("Nombres", "ut_report", "ut_rep_sponsor Red", "ut_report@test.example"),
                 (sheet.GetRow(0).GetCell(1).StringCellValue, row.GetCell(1).StringCellValue, row.GetCell(8).StringCellValue, row.GetCell(17).StringCellValue));
+
+            // El archivo se descarga solo con el token
+            using var client = new HttpClient();
+            var url = "http://127.0.0.1:5080/StaticFiles/ReportUser/" + file;
+            Assert.Equal(HttpStatusCode.Unauthorized, (await client.GetAsync(url)).StatusCode);
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", _api.Settings.AuthToken);
+            Assert.Equal(HttpStatusCode.OK, (await client.GetAsync(url)).StatusCode);
         }
     }
 }
