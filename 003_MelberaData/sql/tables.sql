@@ -142,7 +142,7 @@ CREATE TABLE AdditionalScorePromotion (
 CREATE TABLE TypePurchaseWholesale (
     TypePurchaseWholesaleId INT AUTO_INCREMENT PRIMARY KEY, NameTypePurchase VARCHAR(100), Discount DECIMAL(18,4) DEFAULT 0,
     MinimumAmount DECIMAL(18,2) DEFAULT 0, HasRuleDayOfWeek TINYINT(1) DEFAULT 0, RuleDayOfWeek VARCHAR(50),
-    HasRuleStartTime TINYINT(1) DEFAULT 0, RuleStartTime VARCHAR(50), RuleEndTime VARCHAR(50)
+    HasRuleStartTime TINYINT(1) DEFAULT 0, RuleStartTime VARCHAR(50), HasRuleEndTime TINYINT(1) DEFAULT 0, RuleEndTime VARCHAR(50)
 );
 
 CREATE TABLE OrderWholesale (

@@ -61,8 +61,10 @@ namespace Melbera.Tests
             var paymentsForEdit = await purchaseBL.GetTypePaymentsForEditPurchase(_api.Settings);
             Assert.Equal(new[] { 1, 2 }, paymentsForEdit.Select(x => x.TypePaymentId));
 
+            // El 3 tiene hora de inicio y ninguna de fin; el 5 solo una hora de fin, que ya pasó
+            _api.Sql("INSERT INTO TypePurchaseWholesale (TypePurchaseWholesaleId, NameTypePurchase, HasRuleStartTime, RuleStartTime, HasRuleEndTime, RuleEndTime) VALUES (3, 'Desde las 0', 1, '0', 0, NULL), (5, 'Hasta las 0', 0, NULL, 1, '0')");
             var wholesale = await _api.Call<List<TypePurchaseWholesaleForOrder>>("TypePurchaseWholesale/GetTypePurchaseWholesaleForOrder");
-            Assert.Equal(new[] { 1, 2, 4 }, wholesale.Select(x => x.TypePurchaseWholesaleId));
+            Assert.Equal(new[] { 1, 2, 3, 4 }, wholesale.Select(x => x.TypePurchaseWholesaleId));
             Assert.Equal(500, wholesale[1].MinimumAmount);
         }
 
@@ -122,6 +124,12 @@ namespace Melbera.Tests
             var updated = await bl.GetProductForEdit(_api.Settings, new RequestGetProductForEdit { productId = listed.ProductId });
             Assert.Equal(("CatAdmin Pack 2", 120.0, false, 40.0), (updated.ProductName, updated.Price, updated.Active, updated.ActivationPoints));
             Assert.Equal(("CatOrig B", 3), (updated.productPackages.Single().productName, updated.productPackages.Single().quantity));
+
+            // Un paquete mal escrito no se guarda y su error queda en el log
+            updated.productPackageJson = "[{productId:";
+            Assert.False(await _api.Call<bool>("Product/UpdateProduct", updated));
+            Assert.False(await _api.Call<bool>("Product/SaveProduct", new SaveProduct { ProductName = "CatAdmin Roto", productPackageJson = "[{productId:" }));
+            Assert.Equal("1|1", _api.Sql("SELECT CONCAT(SUM(Message LIKE 'ProductManager - SaveProduct - Error: %'), '|', SUM(Message LIKE 'ProductManager - UpdateProduct - Error: %')) FROM ApplicationLog"));
 
             // La administración sigue viendo el producto inactivo
             var byId = await bl.GetProductForAdmin(_api.Settings, new RequestProductForAdmin { number = 1, size = 10, productId = listed.ProductId });

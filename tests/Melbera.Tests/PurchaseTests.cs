@@ -64,10 +64,10 @@ namespace Melbera.Tests
             var yapa = await Pack("Pur Cart Yapa", product, 1);
             var puntaSal = await Pack("Pur Cart PuntaSal", product, 1);
             _api.Sql($"INSERT INTO PromotionProduct (ProductId, TypePromotion) VALUES ({yapa}, 'Include45'), ({puntaSal}, 'PuntaSal')");
-            Task<CalulatedStock> Add(int productId, int quantity, int userId) => _api.Call<CalulatedStock>("StoreInventory/GetStockForProductAndStore", new RequestAddProductCart
+            Task<CalulatedStock> Add(int productId, int quantity, int userId, double realPoints = 0, int inCart = 0) => _api.Call<CalulatedStock>("StoreInventory/GetStockForProductAndStore", new RequestAddProductCart
             {
                 productId = productId, quantity = quantity, process = "Addition",
-                sessionPurchase = new SessionPurchase { UserId = userId, StoreId = 2, TypePurchaseId = 5, purchaseDetail = [] }
+                sessionPurchase = new SessionPurchase { UserId = userId, StoreId = 2, TypePurchaseId = 5, RealPoints = realPoints, purchaseDetail = inCart == 0 ? [] : [new() { ProductId = productId, Quantity = inCart }] }
             });
 
             // Consumo: 10 % de descuento del tipo de compra
@@ -81,6 +81,16 @@ namespace Melbera.Tests
             Assert.Equal("Lo sentimos, actualmente no contamos con Stock suficiente del producto.", (await Add(pack, 2, partner)).message);
             Assert.Equal("Promocion válida desde Pack Premium en adelante", (await Add(yapa, 1, entrepreneur)).message);
             Assert.Equal("Lo sentimos, no cumple con los requisitos para adquirir este producto.", (await Add(puntaSal, 1, partner)).message);
+
+            // Promoción 4+5 activa: 120 puntos dan 2 yapas, y las que ya están en el carrito cuentan
+            await new PromotionBL().InsertPromotionAmount45(_api.Settings, new RequestInsertPromotionAmount45
+            {
+                PointsEvaluated = 60, Quantity = 1, StartDatePromotionEvaluation = DateTime.Now.AddDays(-1), EndDatePromotionEvaluation = DateTime.Now.AddDays(1),
+                StartDatePromotionRun = DateTime.Now.AddDays(-1), EndDatePromotionRun = DateTime.Now.AddDays(1), Active = true, CreationTime = DateTime.Now, CreationUser = 1
+            });
+            Assert.True((await Add(yapa, 1, partner, 120, 1)).isSuccess);
+            Assert.Equal("No cumple con los requisitos para agregar el producto", (await Add(yapa, 1, partner, 120, 2)).message);
+            _api.Sql("UPDATE PromotionAmount45 SET Active = 0 WHERE PointsEvaluated = 60");
 
             // Recompra: descuento del pack del cliente (Premium, 25 %)
             session.TypePurchaseId = 4;
@@ -174,6 +184,9 @@ namespace Melbera.Tests
             await _api.Call<bool>("Purchases/DeletePurchase", new RequestDeletePurchase { purchaseId = second.PurchaseId });
             Assert.Equal("0", _api.Sql($"SELECT COUNT(*) FROM Purchase WHERE PurchaseId = {second.PurchaseId}"));
             Assert.Equal("8", Stock(product));
+            // El depósito de la compra borrada falla y su error queda en el log
+            await Assert.ThrowsAsync<HttpRequestException>(() => _api.Call<bool>("Purchases/SavePaymentDeposit", new RequestPaymentDeposit { PurchaseId = second.PurchaseId, ImageUrl = "pur_voucher.png", Bank = "BCP", OperatingNumber = "OP-78", PaymentDate = DateTime.Today }));
+            Assert.Equal("1", _api.Sql($"SELECT COUNT(*) FROM ApplicationLog WHERE Message LIKE '%SavePaymentDeposit%PurchaseId_:{second.PurchaseId},%Error: %'"));
 
             // El segundo depósito de la misma compra no cuenta
             var deposit = new RequestPaymentDeposit { PurchaseId = first.PurchaseId, ImageUrl = "pur_voucher.png", Bank = "BCP", OperatingNumber = "OP-77", PaymentDate = DateTime.Today };
@@ -210,6 +223,9 @@ namespace Melbera.Tests
             };
             Assert.True(await bl.UpdatePurchaseForAdmin(_api.Settings, Update("Pendiente")));
             Assert.Equal("0.00|0.00", Bonuses());
+            var wrongDate = Update("Pendiente");
+            wrongDate.CreationTime = "2001-03-16";
+            Assert.False(await bl.UpdatePurchaseForAdmin(_api.Settings, wrongDate));
             Assert.True(await bl.UpdatePurchaseForAdmin(_api.Settings, Update("Validada")));
             Assert.Equal("60.00|10.00", Bonuses());
             Assert.True(await bl.UpdatePurchaseForAdmin(_api.Settings, Update("Validada")));
@@ -227,6 +243,7 @@ namespace Melbera.Tests
             var bl = new PurchaseBL();
             var pending = await bl.GetCountPendingPurchase(_api.Settings, new RequestStatusPurchase { statusPurchase = "Pendiente" });
 
+            Assert.True(await bl.ValidatePurchase(_api.Settings, new RequestPurchaseId { purchaseId = validated }));
             Assert.True(await bl.ValidatePurchase(_api.Settings, new RequestPurchaseId { purchaseId = validated }));
             Assert.Equal("Validada|30.00|5.00", _api.Sql($"SELECT CONCAT_WS('|', p.StatusPurchase, uc.PatronBonus, uc.RetirementBonus) FROM Purchase p, UserCommission uc WHERE p.PurchaseId = {validated} AND uc.UserId = {sponsor} AND uc.CommissionPeriodId = {commissionPeriod}"));
             await _api.Call<bool>("Purchases/ApprobeShippingStatusPurchase", new RequestPurchaseId { purchaseId = validated });

@@ -41,6 +41,8 @@ namespace Melbera.Tests
             var json = (await History<JObject>(storeId))["orderWholesaleHistoricals"][0];
             Assert.Equal(("ws20-voucher.png", "05/12/2026", _today), ((string)json["imageUrl"], (string)json["paymentDateOrder"], (string)json["registrationDateOrder"]));
 
+            await Assert.ThrowsAsync<HttpRequestException>(() => _api.Call<Historical>("OrderWholesale/GetWholesaleOrderHistorical", new { number = 1, size = 10, storeId, startDateString = "2026-12-05", endDateString = _today }));
+
             Assert.True((await _api.Call<ResponseOrderWholesale>("OrderWholesale/DeleteOrderWholesale", new { wholesaleOrderId = order.WholesaleOrderId })).Status);
             Assert.Empty((await History<Historical>(storeId)).OrderWholesaleHistoricals);
             Assert.Equal("20", _api.Sql($"SELECT Quantity FROM StoreInventory WHERE StoreId = {warehouseId} AND ProductId = {productId}"));
@@ -60,19 +62,22 @@ namespace Melbera.Tests
         [Fact]
         public async Task Type4OrderIsSplitOnlyOverTheAvailableAmount()
         {
-            var (warehouseId, storeId, productId) = await MakeStores("WS20 Dividido", 200);
-            Assert.True((await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", Order(warehouseId, storeId, productId, 4, 5, 500, 500))).Status);
+            // Saldo de 250 para dos líneas de 100 por unidad: el saldo paga la primera (2 u.) y lo que queda no alcanza para una unidad de la segunda
+            var (warehouseId, storeId, productId) = await MakeStores("WS20 Dividido", 250);
+            var order = JObject.FromObject(Order(warehouseId, storeId, productId, 4, 5, 500, 500));
+            order["orderWholesaleDetail"] = JArray.FromObject(new[] { new { productId, quantity = 2, subtotalGrossAmount = 200, subtotalNetAmount = 200 }, new { productId, quantity = 3, subtotalGrossAmount = 300, subtotalNetAmount = 300 } });
+            Assert.True((await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", order)).Status);
 
             var orders = (await History<Historical>(storeId)).OrderWholesaleHistoricals.OrderBy(x => x.WholesaleOrderId).ToList();
             Assert.Equal(2, orders.Count);
-            Assert.Equal(("Saldo Disponible", "Evaluación", "Saldo Disponible", 3, 300.0), (orders[0].NameTypePurchase, orders[0].StatusPurchase, orders[0].TypePayment, orders[0].Quantity, orders[0].NetAmount));
-            Assert.Equal(("Adicional", "Pendiente", "Depósito", 2, 200.0), (orders[1].NameTypePurchase, orders[1].StatusPurchase, orders[1].TypePayment, orders[1].Quantity, orders[1].NetAmount));
+            Assert.Equal(("Saldo Disponible", "Evaluación", "Saldo Disponible", 2, 200.0), (orders[0].NameTypePurchase, orders[0].StatusPurchase, orders[0].TypePayment, orders[0].Quantity, orders[0].NetAmount));
+            Assert.Equal(("Adicional", "Pendiente", "Depósito", 3, 300.0), (orders[1].NameTypePurchase, orders[1].StatusPurchase, orders[1].TypePayment, orders[1].Quantity, orders[1].NetAmount));
 
             (warehouseId, storeId, productId) = await MakeStores("WS20 Entero", 1000);
             Assert.True((await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", Order(warehouseId, storeId, productId, 4, 5, 500, 500))).Status);
 
-            var order = Assert.Single((await History<Historical>(storeId)).OrderWholesaleHistoricals);
-            Assert.Equal(("Saldo Disponible", 5, 500.0), (order.NameTypePurchase, order.Quantity, order.NetAmount));
+            var whole = Assert.Single((await History<Historical>(storeId)).OrderWholesaleHistoricals);
+            Assert.Equal(("Saldo Disponible", 5, 500.0), (whole.NameTypePurchase, whole.Quantity, whole.NetAmount));
         }
 
         [Fact]

@@ -10,6 +10,7 @@ namespace Welmetro.Entities
         public string RuleDayOfWeek { get; set; }
         public bool HasRuleStartTime { get; set; }
         public string RuleStartTime { get; set; }
+        public bool HasRuleEndTime { get; set; }
         public string RuleEndTime { get; set; }
     }
 }

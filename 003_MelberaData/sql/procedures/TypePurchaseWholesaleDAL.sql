@@ -3,7 +3,7 @@ DELIMITER //
 CREATE PROCEDURE usp_GetTypePurchaseWholesaleForOrder()
 BEGIN
     SELECT t.TypePurchaseWholesaleId, t.NameTypePurchase, t.Discount, t.MinimumAmount, t.HasRuleDayOfWeek, t.RuleDayOfWeek,
-        t.HasRuleStartTime, t.RuleStartTime, t.RuleEndTime
+        t.HasRuleStartTime, t.RuleStartTime, t.HasRuleEndTime, t.RuleEndTime
     FROM TypePurchaseWholesale t ORDER BY t.TypePurchaseWholesaleId;
 END //
 DELIMITER ;

@@ -238,7 +238,8 @@ namespace Welmetro.Domain
 
                 if (activePromotions.Any())
                 {
-                    var productsPermittedOtherThanTheCurrent = permittedProducts.Where(x => x != request.productId).ToList();
+                    // En una adición las unidades del producto actual que ya están en el carrito también cuentan
+                    var productsPermittedOtherThanTheCurrent = permittedProducts.Where(x => x != request.productId || request.process == "Addition").ToList();
 
                     var quantityOfProductForPromotion = request.sessionPurchase.purchaseDetail?.Any() ?? false
                     ? request.sessionPurchase.purchaseDetail.Where(x => productsPermittedOtherThanTheCurrent.Contains(x.ProductId)).Sum(x => x.Quantity)

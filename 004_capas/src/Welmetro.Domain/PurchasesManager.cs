@@ -355,14 +355,15 @@ namespace Welmetro.Domain
                     UpdateNetworkPoints(requestPaymentDeposit.PurchaseId);
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 _applicationLogDAL.InsertApplicationLog(new RequestLog
                 {
                     CreationTime = DateTime.Now,
-                    Message = "PurchaseManager - SavePaymentDeposit - Request: " + JsonConvert.SerializeObject(requestPaymentDeposit),
+                    Message = "PurchaseManager - SavePaymentDeposit - Request: " + JsonConvert.SerializeObject(requestPaymentDeposit) + " - Error: " + e.Message,
                     TypeLog = 2
                 });
+                throw;
             }
         }
 
@@ -804,8 +805,11 @@ namespace Welmetro.Domain
             {
                 var purchaseDetail = _purchaseDAL.GetDetailForIndividualRecalculation(request.purchaseId);
 
-                ProcessIndividualPatronBonus(purchaseDetail, purchaseDetail.PromotionPoints, purchaseDetail.RealPoints);
-                ProcessIndividualRetirementBonus(purchaseDetail, purchaseDetail.PromotionPoints, purchaseDetail.RealPoints);
+                if (purchaseDetail.StatusPurchase != "Validada")
+                {
+                    ProcessIndividualPatronBonus(purchaseDetail, purchaseDetail.PromotionPoints, purchaseDetail.RealPoints);
+                    ProcessIndividualRetirementBonus(purchaseDetail, purchaseDetail.PromotionPoints, purchaseDetail.RealPoints);
+                }
                 _purchaseDAL.ValidatePurchaseFromViewAdministrator(request.purchaseId);
                 return true;
             }

@@ -25,5 +25,6 @@ namespace Welmetro.Entities.Request
         public int PatronId { get; set; }
         public string Bank { get; set; }
         public string BankAccount { get; set; }
+        public string InterbankAccount { get; set; }
     }
 }

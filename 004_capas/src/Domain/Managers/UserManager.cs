@@ -287,7 +287,7 @@ namespace Welmetro.Domain
                 BirthDateTime = DateTime.ParseExact(userProfile.BirthDate, "dd/MM/yyyy", CultureInfo.InvariantCulture),
                 Bank = userProfile.Bank,
                 BankAccount = userProfile.BankAccount,
-                InterbankAccount = userProfile.BankAccount
+                InterbankAccount = userProfile.InterbankAccount
 
             };
         }

@@ -91,9 +91,12 @@ namespace Welmetro.Domain
             responseApproval.orderWholesaleDetail = new List<Entities.Request.RequestOrderWholesale.OrderWholesaleDetail>();
             responseEvaluation.orderWholesaleDetail = new List<Entities.Request.RequestOrderWholesale.OrderWholesaleDetail>();
 
+            var saldoRestante = informationWholesale.Amount;
             foreach (Entities.Request.RequestOrderWholesale.OrderWholesaleDetail orderDetail in orderWholesale.orderWholesaleDetail)
             {
-                var cantidad = (int)Math.Ceiling(orderDetail.SubtotalNetAmount / informationWholesale.Amount);
+                // Unidades que paga el saldo que aún queda, sin pasar de las pedidas
+                var cantidad = Math.Min(orderDetail.Quantity, (int)Math.Floor(saldoRestante / (orderDetail.SubtotalNetAmount / orderDetail.Quantity)));
+                saldoRestante -= orderDetail.SubtotalNetAmount / orderDetail.Quantity * cantidad;
                 if (cantidad > 0)
                 {
                     if (cantidad == orderDetail.Quantity)
@@ -136,7 +139,11 @@ namespace Welmetro.Domain
             responseApproval.StatusPurchase = "Evaluación";
             responseApproval.TypePurchaseWholesaleId = 1;
             responseApproval.TypePayment = "Saldo Disponible";
-            responseList.Add(responseApproval);
+            // Sin unidades que pague el saldo no hay pedido de saldo disponible
+            if (responseApproval.orderWholesaleDetail.Any())
+            {
+                responseList.Add(responseApproval);
+            }
 
 
 

@@ -89,8 +89,9 @@ namespace Welmetro.Domain
                 
                 return true;
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                _applicationLogDAL.InsertApplicationLog(new Welmetro.Entities.Request.RequestLog() { CreationTime = DateTime.Now, Message = $"ProductManager - SaveProduct - Error: {exception.Message}", TypeLog = 2 });
                 return false;
             }
         }
@@ -127,8 +128,9 @@ namespace Welmetro.Domain
 
                 return true;
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                _applicationLogDAL.InsertApplicationLog(new Welmetro.Entities.Request.RequestLog() { CreationTime = DateTime.Now, Message = $"ProductManager - UpdateProduct - Error: {exception.Message}", TypeLog = 2 });
                 return false;
             }
         }

@@ -47,7 +47,7 @@ namespace Welmetro.Domain
                         add = false;
                     }
                 }
-                if (typePurchase.HasRuleStartTime && add)
+                if (typePurchase.HasRuleEndTime && add)
                 {
                     var endTimes = typePurchase.RuleEndTime.Split(',').Select(int.Parse).ToList();
 
