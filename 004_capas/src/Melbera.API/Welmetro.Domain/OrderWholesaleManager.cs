@@ -95,8 +95,9 @@ namespace Welmetro.Domain
             foreach (Entities.Request.RequestOrderWholesale.OrderWholesaleDetail orderDetail in orderWholesale.orderWholesaleDetail)
             {
                 // Unidades que paga el saldo que aún queda, sin pasar de las pedidas
-                var cantidad = Math.Min(orderDetail.Quantity, (int)Math.Floor(saldoRestante / (orderDetail.SubtotalNetAmount / orderDetail.Quantity)));
-                saldoRestante -= orderDetail.SubtotalNetAmount / orderDetail.Quantity * cantidad;
+                var precioUnitario = orderDetail.SubtotalNetAmount / orderDetail.Quantity;
+                var cantidad = Math.Min(orderDetail.Quantity, (int)Math.Floor(saldoRestante / precioUnitario));
+                saldoRestante -= precioUnitario * cantidad;
                 if (cantidad > 0)
                 {
                     if (cantidad == orderDetail.Quantity)
