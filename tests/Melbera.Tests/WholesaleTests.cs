@@ -73,6 +73,16 @@ namespace Melbera.Tests
             Assert.Equal(("Saldo Disponible", "Evaluación", "Saldo Disponible", 2, 200.0), (orders[0].NameTypePurchase, orders[0].StatusPurchase, orders[0].TypePayment, orders[0].Quantity, orders[0].NetAmount));
             Assert.Equal(("Adicional", "Pendiente", "Depósito", 3, 300.0), (orders[1].NameTypePurchase, orders[1].StatusPurchase, orders[1].TypePayment, orders[1].Quantity, orders[1].NetAmount));
 
+            // Un saldo de 5.39 paga justo las dos primeras líneas (2 x 1.00 y 3 x 1.13) sin que la coma flotante deje una unidad fuera
+            (warehouseId, storeId, productId) = await MakeStores("WS20 Justo", 5.39);
+            order = JObject.FromObject(Order(warehouseId, storeId, productId, 4, 6, 10.39, 10.39));
+            order["orderWholesaleDetail"] = JArray.FromObject(new[] { new { productId, quantity = 2, subtotalGrossAmount = 2.0, subtotalNetAmount = 2.0 }, new { productId, quantity = 3, subtotalGrossAmount = 3.39, subtotalNetAmount = 3.39 }, new { productId, quantity = 1, subtotalGrossAmount = 5.0, subtotalNetAmount = 5.0 } });
+            Assert.True((await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", order)).Status);
+
+            orders = (await History<Historical>(storeId)).OrderWholesaleHistoricals.OrderBy(x => x.WholesaleOrderId).ToList();
+            Assert.Equal(("Saldo Disponible", 5, 5.39), (orders[0].NameTypePurchase, orders[0].Quantity, orders[0].NetAmount));
+            Assert.Equal(("Adicional", 1, 5.0), (orders[1].NameTypePurchase, orders[1].Quantity, orders[1].NetAmount));
+
             (warehouseId, storeId, productId) = await MakeStores("WS20 Entero", 1000);
             Assert.True((await _api.Call<ResponseOrderWholesale>("OrderWholesale/SaveOrder", Order(warehouseId, storeId, productId, 4, 5, 500, 500))).Status);
 

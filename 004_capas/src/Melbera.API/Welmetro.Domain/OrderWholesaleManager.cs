@@ -94,9 +94,9 @@ namespace Welmetro.Domain
             var saldoRestante = informationWholesale.Amount;
             foreach (Entities.Request.RequestOrderWholesale.OrderWholesaleDetail orderDetail in orderWholesale.orderWholesaleDetail)
             {
-                // Unidades que paga el saldo que aún queda, sin pasar de las pedidas
+                // Unidades que paga el saldo que aún queda, sin pasar de las pedidas; el redondeo evita que el error de coma flotante quite una unidad
                 var precioUnitario = orderDetail.SubtotalNetAmount / orderDetail.Quantity;
-                var cantidad = Math.Min(orderDetail.Quantity, (int)Math.Floor(saldoRestante / precioUnitario));
+                var cantidad = Math.Min(orderDetail.Quantity, (int)Math.Floor(Math.Round(saldoRestante / precioUnitario, 6)));
                 saldoRestante -= precioUnitario * cantidad;
                 if (cantidad > 0)
                 {
