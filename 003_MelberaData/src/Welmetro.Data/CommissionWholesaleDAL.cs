@@ -8,40 +8,40 @@ using System.Data.SqlClient;
 namespace Welmetro.Data {
     public class CommissionWholesaleDAL : ICommissionWholesaleDAL {
         public double GetHistoryCommissionWholesale(int storeId) {
-            var list = (double)0;
+            double commission = 0;
             try {
                 using (var connection = new SqlConnection(AppSettings.DefaultConnection)) {
                     var parameters = new DynamicParameters();
                     parameters.Add("@StoreId", storeId);
-                    list = connection.Query<double>("[dbo].[usp_GetHistoryCommissionWholesale]", commandType: CommandType.StoredProcedure, commandTimeout: 0, param: parameters, buffered: true).FirstOrDefault();
+                    commission = connection.Query<double>("[dbo].[usp_GetHistoryCommissionWholesale]", commandType: CommandType.StoredProcedure, commandTimeout: 0, param: parameters, buffered: true).FirstOrDefault();
                 }
             } catch (Exception) {
             }
-            return list;
+            return commission;
         }
         public double GetCurrentCommissionWholesale(int storeId, int commissionPeriodId) {
-            var list = (double)0;
+            double commission = 0;
             try {
                 using var connection = new SqlConnection(AppSettings.DefaultConnection);
                 var parameters = new DynamicParameters();
                 parameters.Add("@StoreId", storeId);
                 parameters.Add("@CommissionPeriodId", commissionPeriodId);
-                list = connection.Query<double>("[dbo].[usp_GetCurrentCommissionWholesale]", commandType: CommandType.StoredProcedure, commandTimeout: 0, param: parameters, buffered: true).FirstOrDefault();
+                commission = connection.Query<double>("[dbo].[usp_GetCurrentCommissionWholesale]", commandType: CommandType.StoredProcedure, commandTimeout: 0, param: parameters, buffered: true).FirstOrDefault();
             } catch (Exception) {
             }
-            return list;
+            return commission;
         }
         public double GetCommissionWholesaleToBeCollected(int storeId) {
-            var list = (double)0;
+            double commission = 0;
             try {
                 using (var connection = new SqlConnection(AppSettings.DefaultConnection)) {
                     var parameters = new DynamicParameters();
                     parameters.Add("@StoreId", storeId);
-                    list = connection.Query<double>("[dbo].[usp_GetCommissionWholesaleToBeCollected]", commandType: CommandType.StoredProcedure, commandTimeout: 0, param: parameters, buffered: true).FirstOrDefault();
+                    commission = connection.Query<double>("[dbo].[usp_GetCommissionWholesaleToBeCollected]", commandType: CommandType.StoredProcedure, commandTimeout: 0, param: parameters, buffered: true).FirstOrDefault();
                 }
             } catch (Exception) {
             }
-            return list;
+            return commission;
         }
         public void SaveMovementOfCommitteesWholesale(SaveMovementOfCommitteesWholesale saveData) {
             try {

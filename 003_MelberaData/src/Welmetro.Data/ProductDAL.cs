@@ -412,7 +412,7 @@ namespace Welmetro.Data
             }
         }
 
-        public List<ProductPackageBySaveProduct> GetOriginalProductsByProductId(int originalProductId)
+        public List<ProductPackageBySaveProduct> GetOriginalProductsByProductId(int productId)
         {
             List<ProductPackageBySaveProduct> response = new List<ProductPackageBySaveProduct>();
             try
@@ -420,7 +420,7 @@ namespace Welmetro.Data
                 using (SqlConnection cn = new SqlConnection(AppSettings.DefaultConnection))
                 {
                     var p = new DynamicParameters();
-                    p.Add("@ProductId", originalProductId);
+                    p.Add("@ProductId", productId);
 
                     string query = "[dbo].[usp_GetOriginalProductsByProductId]";
                     response = cn.Query<ProductPackageBySaveProduct>(query, p, commandTimeout: 0, commandType: CommandType.StoredProcedure).ToList();

@@ -129,14 +129,14 @@ namespace Welmetro.Data
             }
             return result;
         }
-        public void CleanPatronBonusByPeriod(int commissionId)
+        public void CleanPatronBonusByPeriod(int commissionPeriodId)
         {
             try
             {
                 using (var db = new SqlConnection(AppSettings.DefaultConnection))
                 {
                     var parameters = new DynamicParameters();
-                    parameters.Add("@CommissionPeriodId", commissionId);
+                    parameters.Add("@CommissionPeriodId", commissionPeriodId);
                     db.Execute("[dbo].[usp_CleanPatronBonusByPeriod]", parameters, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure);
                 }
             }
@@ -190,14 +190,14 @@ namespace Welmetro.Data
             }
         }
 
-        public void CleanRetirementBonusByPeriod(int commissionId)
+        public void CleanRetirementBonusByPeriod(int commissionPeriodId)
         {
             try
             {
                 using (var db = new SqlConnection(AppSettings.DefaultConnection))
                 {
                     var parameters = new DynamicParameters();
-                    parameters.Add("@CommissionPeriodId", commissionId);
+                    parameters.Add("@CommissionPeriodId", commissionPeriodId);
                     db.Execute("[dbo].[usp_CleanRetirementBonusByPeriod]", parameters, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure);
                 }
             }
@@ -253,14 +253,14 @@ namespace Welmetro.Data
                 throw;
             }
         }
-        public void CleanRTIBonusByPeriod(int commissionId)
+        public void CleanRTIBonusByPeriod(int commissionPeriodId)
         {
             try
             {
                 using (var db = new SqlConnection(AppSettings.DefaultConnection))
                 {
                     var parameters = new DynamicParameters();
-                    parameters.Add("@CommissionPeriodId", commissionId);
+                    parameters.Add("@CommissionPeriodId", commissionPeriodId);
                     db.Execute("[dbo].[usp_CleanRTIBonusByPeriod]", parameters, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure);
                 }
             }
@@ -269,14 +269,14 @@ namespace Welmetro.Data
                 throw;
             }
         }
-        public void UpdateRTIBonusByPeriod(int commissionId)
+        public void UpdateRTIBonusByPeriod(int commissionPeriodId)
         {
             try
             {
                 using (var db = new SqlConnection(AppSettings.DefaultConnection))
                 {
                     var parameters = new DynamicParameters();
-                    parameters.Add("@CommissionPeriodId", commissionId);
+                    parameters.Add("@CommissionPeriodId", commissionPeriodId);
                     db.Execute("[dbo].[usp_UpdateRTIBonusByPeriod]", parameters, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure);
                 }
             }
@@ -327,7 +327,7 @@ namespace Welmetro.Data
             }
             return result;
         }
-        public List<ReportNetworkWithCommission> GetReportNetworkWithCommission(int commissionId)
+        public List<ReportNetworkWithCommission> GetReportNetworkWithCommission(int commissionPeriodId)
         {
             List<ReportNetworkWithCommission> result = new List<ReportNetworkWithCommission>();
             try
@@ -335,7 +335,7 @@ namespace Welmetro.Data
                 using (var db = new SqlConnection(AppSettings.DefaultConnection))
                 {
                     var parameters = new DynamicParameters();
-                    parameters.Add("@CommissionPeriodId", commissionId);
+                    parameters.Add("@CommissionPeriodId", commissionPeriodId);
                     result = db.Query<ReportNetworkWithCommission>("[dbo].[usp_GetReportNetworkWithCommission]", parameters, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure).ToList();
                 }
             }
@@ -345,7 +345,7 @@ namespace Welmetro.Data
             }
             return result;
         }
-        public List<ReportGeneralCommission> GetReportGeneralCommission(int commissionId)
+        public List<ReportGeneralCommission> GetReportGeneralCommission(int commissionPeriodId)
         {
             List<ReportGeneralCommission> result = new List<ReportGeneralCommission>();
             try
@@ -353,7 +353,7 @@ namespace Welmetro.Data
                 using (var db = new SqlConnection(AppSettings.DefaultConnection))
                 {
                     var parameters = new DynamicParameters();
-                    parameters.Add("@CommissionPeriodId", commissionId);
+                    parameters.Add("@CommissionPeriodId", commissionPeriodId);
                     result = db.Query<ReportGeneralCommission>("[dbo].[usp_GetReportGeneralCommission]", parameters, commandTimeout: 0, commandType: System.Data.CommandType.StoredProcedure).ToList();
                 }
             }

@@ -22,7 +22,7 @@ namespace Welmetro.Data.Interfaces
         List<ProductAutocomplete> GetDropDownProduct(RequestProductAutocomplete productAutocomplete);
         void SaveProductPackage(ProductPackage request);
         void RemoveProductPackage(int productId);
-        List<ProductPackageBySaveProduct> GetOriginalProductsByProductId(int originalProductId);
+        List<ProductPackageBySaveProduct> GetOriginalProductsByProductId(int productId);
         string GetLineProduct(int productId);
         List<int> GetProductsPromotionPuntaSal();
         double GetPointsPurchaseByCommissionPeriod(int userId);
