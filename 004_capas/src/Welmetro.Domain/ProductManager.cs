@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using Welmetro.CrossCutting.ExceptionHandling;
 
 namespace Welmetro.Domain
 {
@@ -123,7 +124,7 @@ namespace Welmetro.Domain
                     }
                 }
                 var idOriginalMaster = productEdit.productPackages?.Any()==true? productEdit.productPackages.FirstOrDefault().productId:0;
-                _applicationLogDAL.InsertApplicationLog(new Welmetro.Entities.Request.RequestLog() { CreationTime = DateTime.Now, Message = $"ProductManager - UpdateProduct - ProductId: {productEdit.ProductId} IsOriginalProduct:{productEdit.IsOriginalProduct} OriginalProductId:{idOriginalMaster}", TypeLog = (short)LogTypes.Information });
+                _applicationLogDAL.InsertApplicationLog(new Welmetro.Entities.Request.RequestLog() { CreationTime = DateTime.Now, Message = $"ProductManager - UpdateProduct - ProductId: {productEdit.ProductId} IsOriginalProduct:{productEdit.IsOriginalProduct} OriginalProductId:{idOriginalMaster}", TypeLog = (short)LogTypesEnum.Information });
 
 
                 return true;

@@ -37,16 +37,16 @@ namespace Welmetro.Domain
 
         public bool UpdateInformationWholesaleProfile(RequestInformationWholesaleProfile request)
         {
-            bool open = true;
+            bool result = true;
             try
             {
                 _storeDAL.UpdateInformationWholesaleProfile(request);
             }
             catch (Exception)
             {
-                open = false;
+                result = false;
             }
-            return open;
+            return result;
         }
 
         public GetStoreForAdminPagination GetStoreForAdmin(RequestStoreForAdmin request)

@@ -333,7 +333,7 @@ namespace Welmetro.Domain
             int countProperties = properties.Length - 3;
 
             //para darle formato a la fila de cabecera
-            ICellStyle styleCabecera = (ICellStyle)workbook.CreateCellStyle();
+            ICellStyle styleCabecera = workbook.CreateCellStyle();
             IFont font = workbook.CreateFont();
             font.IsBold = true;
             font.Color = IndexedColors.White.Index;
