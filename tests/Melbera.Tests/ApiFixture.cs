@@ -51,7 +51,7 @@ namespace Melbera.Tests
             return JsonConvert.DeserializeObject<ResponseModel<T>>(await response.Content.ReadAsStringAsync()).data;
         }
 
-        // Datos de prueba hechos por las rutas de los trabajos; el id nuevo se lee por su nombre
+        // Datos de prueba hechos por las rutas de la API; el id nuevo se lee por su nombre
 
         // Registro: documento y correo salen del nombre de usuario si no se dan
         public Task<ResponseSaveUser> Register(string userName, int patron = 0, string document = null, string mail = null) =>

@@ -8,7 +8,7 @@ using Welmetro.Logic;
 
 namespace Melbera.Tests
 {
-    // Trabajos 27 (periodos de comisión), 28 (comisiones), 29 (recálculo de bonos) y 30 (reportes de comisión)
+    // Periodos de comisión, comisiones, recálculo de bonos y reportes de comisión
     [Collection("api")]
     public class CommissionTests
     {

@@ -5,7 +5,7 @@ using Welmetro.Logic;
 
 namespace Melbera.Tests
 {
-    // Trabajos 31 (movimientos de comisión: cobros) y 32 (saldo disponible)
+    // Movimientos de comisión (cobros) y saldo disponible
     [Collection("api")]
     public class MovementTests
     {

@@ -3,7 +3,7 @@ using Welmetro.Entities;
 
 namespace Melbera.Tests
 {
-    // Trabajos 17 (tiendas y perfil del mayorista) y 18 (inventario de tiendas)
+    // Tiendas, perfil del mayorista e inventario de tiendas
     [Collection("api")]
     public class StoreTests
     {

@@ -5,7 +5,7 @@ using Historical = Welmetro.Entities.GetWholesaleOrderHistoricalPagination;
 
 namespace Melbera.Tests
 {
-    // Trabajos 20 (pedidos mayoristas) y 21 (comisiones mayoristas y sus movimientos)
+    // Pedidos mayoristas, y comisiones mayoristas con sus movimientos
     [Collection("api")]
     public class WholesaleTests
     {
