@@ -182,8 +182,8 @@ namespace Welmetro.Data
                     param.Add("@UserId", requestUserByAdmin.userId);
                     param.Add("@Document", requestUserByAdmin.document);
                     param.Add("@Names", requestUserByAdmin.names);
-                    param.Add("@StartDate", requestUserByAdmin.startDateString ?? null);
-                    param.Add("@EndDate", requestUserByAdmin.endDateString ?? null);
+                    param.Add("@StartDate", requestUserByAdmin.startDateString);
+                    param.Add("@EndDate", requestUserByAdmin.endDateString);
 
                     string procedure = "[dbo].[usp_GetCountUserAdministrator]";
                     count = SqlMapper.Query<int>(cnn: con, sql: procedure, param: param, commandTimeout: 0, commandType: CommandType.StoredProcedure).FirstOrDefault();
@@ -208,8 +208,8 @@ namespace Welmetro.Data
                     param.Add("@UserId", requestUserByAdmin.userId);
                     param.Add("@Document", requestUserByAdmin.document);
                     param.Add("@Names", requestUserByAdmin.names);
-                    param.Add("@StartDate", requestUserByAdmin.startDateString ?? null);
-                    param.Add("@EndDate", requestUserByAdmin.endDateString ?? null);
+                    param.Add("@StartDate", requestUserByAdmin.startDateString);
+                    param.Add("@EndDate", requestUserByAdmin.endDateString);
 
                     string procedure = "[dbo].[usp_GetUserDataAdministrator]";
                     users = SqlMapper.Query<UserForAdmin>(cnn: con, sql: procedure, param: param, commandTimeout: 0, commandType: CommandType.StoredProcedure).ToList();
